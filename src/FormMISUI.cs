@@ -7,7 +7,6 @@ using System.Threading;
 using RENBEMEX.Common;
 using RENBEMEX.ODIN.MISServer.Left;
 using RENBEMEX.MIS.DeliveryAgent;
-using RENBEMEX.Common.Shared_Memory;
 using System.Security.Cryptography;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -829,7 +828,7 @@ namespace RENBEMEX.MIS.UI
 			// The dialog's checkbox value reaches GenerateDumpFile through RegisterEvent. That
 			// method always ends by calling ExitApp.
 			FormMessageBox FormMsgBox = new FormMessageBox("Exit", "Do You Want To Exit ?", "Create Dump File");
-			FormMsgBox.RegisterEvent += new ExitEventHandler(GenerateDumpFile);
+			FormMsgBox.RegisterEvent += new FormMessageBox.ExitEventHandler(GenerateDumpFile);
 			FormMsgBox.ShowDialog();
 		}
 		

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using RENBEMEX.Common;
-using RENBEMEX.Common.Constants;
+using static RENBEMEX.Common.Constants;
 
 namespace RENBEMEX.MIS.UI
 {

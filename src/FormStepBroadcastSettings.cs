@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using RENBEMEX.MIS.Distributor;
-using RENBEMEX.Common.Constants;
+using static RENBEMEX.Common.Constants;
 
 namespace RENBEMEX.MIS.UI
 {
