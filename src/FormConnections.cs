@@ -396,8 +396,7 @@ namespace RENBEMEX.MIS.UI
 
         private void listViewSubscriber_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            // F7 and F9 need a selected row; F8, F10 and F11 pass with none. Only F10 acts here,
-            // since no branch exists for F8 or F11.
+            // F7 and F9 need a selected row; F8, F10 and F11 pass with none.
             if (listViewSubscriber.SelectedItems.Count <= 0 && e.KeyCode != Keys.F8 && e.KeyCode != Keys.F10 && e.KeyCode != Keys.F11)
                 return;
 
@@ -453,6 +452,18 @@ namespace RENBEMEX.MIS.UI
                 FormQueueCount formqueuecount = new FormQueueCount(m_tcpFeedHandler.DeliveryServer.CurrentConnections, m_tcpFeedHandler.DeliveryServer.SSLConnection, m_tcpFeedHandler.DeliveryServer.SSLTelnetConnections, m_tcpFeedHandler.NonSSLPendingCount);
                 formqueuecount.MdiParent = this.MdiParent;
                 formqueuecount.Show();
+            }
+            else if (e.KeyCode == Keys.F8)
+            {
+                FormThresholdConfig formThresholdConfig = new FormThresholdConfig(m_Brodcaster);
+                formThresholdConfig.MdiParent = this.MdiParent;
+                formThresholdConfig.Show();
+            }
+            else if (e.KeyCode == Keys.F11)
+            {
+                FormLogClientData formLogClientData = new FormLogClientData();
+                formLogClientData.MdiParent = this.MdiParent;
+                formLogClientData.Show();
             }
         }
 

@@ -717,7 +717,7 @@ namespace RENBEMEX.MIS.UI
             TCPDeliveryServer.startMarketToday.WaitOne();
             if (ExecuteApplication.bAppExeExists(Environment.CurrentDirectory.ToString() + "\\MISDlls\\ReservedFeedHandler\\ReservedFeedHandler.exe"))
             {
-                if (!ExecuteApplication.IsAppRunning("ReservedFeedHandler.exe"))
+                if (!ExecuteApplication.IsAppRunning("ReservedFeedHandler"))
                 {
                     if (ExecuteApplication.ExecuteIPCApp(Environment.CurrentDirectory.ToString() + "\\MISDlls\\ReservedFeedHandler\\ReservedFeedHandler.exe"))
                     {

@@ -178,10 +178,9 @@ namespace RENBEMEX.MIS.UI
                 lock (InfoDistributor._MutexStepBroadcast)
                 {
                     ushort selectedValue = 0;
-                    // ushort.TryParse rejects negatives, fractions and text, so only 0..65535
-                    // passes. The cast to short below turns values above 32767 negative, e.g.
-                    // 40000 becomes -25536.
-                    if (ushort.TryParse(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexStepCount].Value.ToString(), out selectedValue))
+                    // ushort.TryParse rejects negatives, fractions and text; values above
+                    // short.MaxValue are refused too, so the cast to short below stays positive.
+                    if (ushort.TryParse(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexStepCount].Value.ToString(), out selectedValue) && selectedValue <= short.MaxValue)
                     {
                         // A segment whose stored count is above zero can be changed but never
                         // switched off: an entered 0 is raised to 1.
@@ -349,8 +348,7 @@ namespace RENBEMEX.MIS.UI
         }
 
         /// <summary>
-        /// Reverse of MarketSegmentIdToString. It has no cases for the segments
-        /// IsNewMarketSegmentId lists, nor for ACE, so their rows resolve to id 0.
+        /// Reverse of MarketSegmentIdToString.
         /// </summary>
         public RENBEMEX.Common.MarketSegmentIds StringToMarketSegmentId(string szMarketSegmentId)
         {
@@ -388,6 +386,25 @@ namespace RENBEMEX.MIS.UI
 
                 case "NSECDS DERIVATIVES": return RENBEMEX.Common.MarketSegmentIds.NSECDS_FO;
                 case "NSECDS SPOT": return RENBEMEX.Common.MarketSegmentIds.NSECDS_SPOT;
+
+                case "UCX DERIVATIVES": return RENBEMEX.Common.MarketSegmentIds.UCX_FO;
+                case "UCX SPOT": return RENBEMEX.Common.MarketSegmentIds.UCX_SPOT;
+
+                case "DGCX DERIVATIVES": return RENBEMEX.Common.MarketSegmentIds.DGCX_FO;
+                case "DGCX SPOT": return RENBEMEX.Common.MarketSegmentIds.DGCX_SPOT;
+
+                case "SMX DERIVATIVES": return RENBEMEX.Common.MarketSegmentIds.SMX_FO;
+                case "SMX SPOT": return RENBEMEX.Common.MarketSegmentIds.SMX_SPOT;
+
+                case "BFX DERIVATIVES": return RENBEMEX.Common.MarketSegmentIds.BFX_FO;
+                case "BFX SPOT": return RENBEMEX.Common.MarketSegmentIds.BFX_SPOT;
+
+                case "BA": return RENBEMEX.Common.MarketSegmentIds.ADX_BA;
+                case "DFM EQUITY": return RENBEMEX.Common.MarketSegmentIds.DFM_EQ;
+                case "ADX EQUITY": return RENBEMEX.Common.MarketSegmentIds.ADX_EQ;
+
+                case "ACE FUTURES": return RENBEMEX.Common.MarketSegmentIds.ACE_FUT;
+                case "ACE SPOT": return RENBEMEX.Common.MarketSegmentIds.ACE_SPOT;
 
                 case "OFS PRIMARY": return RENBEMEX.Common.MarketSegmentIds.OFS;
                 case "NSE EQ FIM": return RENBEMEX.Common.MarketSegmentIds.NSE_EQ_FIM;
