@@ -951,7 +951,6 @@ namespace RENBEMEX.MIS.UI
 			}
 
 			string strFilePath = System.Environment.CurrentDirectory.ToString()+"\\MISDlls\\Constants.xml";
-			System.Security.AccessControl.FileSecurity objFS =	File.GetAccessControl(strFilePath);
 			// Constants.xml is deleted and written again from ConstantsObj, so the new flag
 			// persists along with every other value held in memory.
 			File.Delete(strFilePath);
