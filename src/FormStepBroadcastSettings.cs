@@ -183,7 +183,9 @@ namespace RENBEMEX.MIS.UI
                     if (ushort.TryParse(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexStepCount].Value.ToString(), out selectedValue) && selectedValue <= short.MaxValue)
                     {
                         // A segment whose stored count is above zero can be changed but never
-                        // switched off: an entered 0 is raised to 1.
+                        // switched off: an entered 0 is raised to 1. One stored at zero stays
+                        // there; a 0 already in the cell is not written again, since under Mono
+                        // that write raises this handler once more.
                         if ((InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexMarketSegmentId].Value.ToString())]) > 0)
                         {
                             if (selectedValue == 0)
@@ -197,7 +199,7 @@ namespace RENBEMEX.MIS.UI
                                 InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexMarketSegmentId].Value.ToString())] = (short)selectedValue;
                             }
                         }
-                        else if ((InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexMarketSegmentId].Value.ToString())]) == 0)
+                        else if ((InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexMarketSegmentId].Value.ToString())]) == 0 && selectedValue != 0)
                         {
                             short i = (short)0;
                             InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexMarketSegmentId].Value.ToString())] = i;
@@ -223,7 +225,8 @@ namespace RENBEMEX.MIS.UI
 
         /// <summary>
         /// Fills the grid once per load, one row per settings entry in dictionary order, holding
-        /// the lock while enumerating so the collection is not changed mid-iteration.
+        /// the lock and enumerating a copy: under Mono each added row raises CellValueChanged,
+        /// whose handler writes to the settings.
         /// </summary>
         private void InitializeDataGridView()
         {
@@ -231,7 +234,7 @@ namespace RENBEMEX.MIS.UI
             {
                 lock (InfoDistributor._MutexStepBroadcast)
                 {
-                    foreach (KeyValuePair<int, short> kvp in InfoDistributor.StepBroadcastIndexSettings)
+                    foreach (KeyValuePair<int, short> kvp in new Dictionary<int, short>(InfoDistributor.StepBroadcastIndexSettings))
                     {
                         // Segments listed by IsNewMarketSegmentId are shown only when
                         // ConstantsObj.Enable_New_Segments is on.

@@ -38,6 +38,8 @@ namespace RENBEMEX.MIS.Tests
 
 		public void Dispose()
 		{
+			System.Threading.Thread starting = TestSupport.Get<System.Threading.Thread>(Form, "startMISThread");
+			TestSupport.Pump(() => starting == null || !starting.IsAlive);
 			if (Server != null)
 			{
 				Server.Stop();

@@ -21,7 +21,8 @@ namespace RENBEMEX.MIS.Tests
 	static class TestSupport
 	{
 		static string s_Folder;
-		static int s_Port = 20000 + new Random().Next(0, 2000) * 10;
+		// Below the kernel's ephemeral range, so that no client socket holds a test port.
+		static int s_Port = 20000 + new Random().Next(0, 1000) * 10;
 
 		public static string Folder
 		{
