@@ -99,18 +99,23 @@ namespace RENBEMEX.MIS.Tests
 		}
 
 		[Fact]
-		public void CancelledExitKeepsRunningAndARunningHelperIsNotStartedAgain()
+		public void CancelledExitKeepsRunningAndRunningHelpersAreNotStartedAgain()
 		{
 			KillHelpers();
 			WriteSettings(StartUpMode.MIS, c => c.Enable_IPC_Channel = true);
 			Process.Start(Path.Combine(m_Folder, "MISDlls", "MarketToday", "MarketToday.UI.exe"));
+			Process.Start(Path.Combine(m_Folder, "MISDlls", "ReservedFeedHandler", "ReservedFeedHandler.exe"));
 			string output;
-			Assert.Equal(7, Run("exit-cancel", out output, () => Assert.Single(Process.GetProcessesByName("MarketToday.UI"))));
+			Assert.Equal(7, Run("exit-cancel", out output, () =>
+			{
+				Assert.Single(Process.GetProcessesByName("MarketToday.UI"));
+				Assert.Single(Process.GetProcessesByName("ReservedFeedHandler"));
+			}));
 
 			Assert.Contains("STILL RUNNING", output);
 			Assert.False(Directory.Exists(Path.Combine(m_Folder, "MISLogs")));
-			Assert.DoesNotContain("Market Today exe Started", output);
-			Assert.Contains("ReservedFeedHandler.exe Started Successfuly", output);
+			Assert.Contains("Listening for subscribers", output);
+			Assert.DoesNotContain("Started Successfuly", output);
 		}
 
 		[Fact]
