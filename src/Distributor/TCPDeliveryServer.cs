@@ -53,7 +53,9 @@ namespace RENBEMEX.MIS.DeliveryAgent
 		}
 
 		/// <summary>
-		/// Listens on the TCP port, and on sslPort when it is above 0 with the certificate file.
+		/// Listens on the TCP port, and on sslPort when it is above 0 with the certificate file
+		/// (a PKCS#12 file with an empty password). Without a usable certificate the SSL port
+		/// stays closed and the log says why.
 		/// </summary>
 		public void Start(int sslPort, string certificateFile)
 		{
@@ -61,8 +63,15 @@ namespace RENBEMEX.MIS.DeliveryAgent
 			Listen(m_LocalPort, false);
 			if (sslPort > 0)
 			{
-				m_Certificate = new X509Certificate2(certificateFile, "");
-				Listen(sslPort, true);
+				try
+				{
+					m_Certificate = new X509Certificate2(certificateFile, "");
+					Listen(sslPort, true);
+				}
+				catch (Exception ex)
+				{
+					Notifier.Notify("SSL subscribers not served : " + ex.Message);
+				}
 			}
 			startMarketToday.Set();
 		}

@@ -237,6 +237,10 @@ namespace RENBEMEX.MIS.Tests
 		[Fact]
 		public void DisconnectDisposesTheSubscriberAndDropsItsSubscriptions()
 		{
+			Constants.ConstantsObj.EnableLogWFH = true;
+			List<string> log = new List<string>();
+			NotificationEventHandler note = (s, e) => { lock (log) log.Add(e.Message); };
+			Notifier.Notification += note;
 			using (ServerUnderTest test = new ServerUnderTest())
 			{
 				int before = ScripStore.GetSubscriptionCount();
@@ -253,6 +257,13 @@ namespace RENBEMEX.MIS.Tests
 				Assert.Empty(queue.SubscriptionList);
 				Assert.Equal(before, ScripStore.GetSubscriptionCount());
 				Assert.True(Wait.For(() => test.Tcp.DeliveryServer.CurrentConnections == 0));
+			}
+			Notifier.Notification -= note;
+			lock (log)
+			{
+				Assert.Contains(log, l => l.Contains("[D1] logged in from 127.0.0.1"));
+				Assert.Equal(3, log.Count(l => l.Contains("[D1] subscribed NSE_EQ : ")));
+				Assert.Contains(log, l => l.Contains("[D1] disconnected"));
 			}
 		}
 
