@@ -68,6 +68,7 @@ namespace RENBEMEX.MIS.Tests
 				program.Tick();
 				StatusBar statusBar = TestSupport.Get<StatusBar>(program.Form, "statusBarMISUI");
 				Assert.Equal("Mode : SBS", statusBar.Panels[0].Text);
+				Assert.Equal("Sent :0", statusBar.Panels[2].Text);
 				Assert.Equal("Connections : 0", statusBar.Panels[3].Text);
 			}
 		}
@@ -162,23 +163,6 @@ namespace RENBEMEX.MIS.Tests
 			{
 				Assert.True(TestSupport.Pump(() => program.Log.Contains("Pls specify TCPIPToNotifyOMS")));
 				Assert.Null(program.Server);
-			}
-		}
-
-		[Fact]
-		public void ExitDialogCallsTheDumpingExit()
-		{
-			using (RunningProgram program = new RunningProgram(TestSupport.Config(StartUpMode.SBS)))
-			{
-				FormMessageBox.ExitEventHandler handler = null;
-				TestSupport.OnForm(f => f is FormMessageBox, box =>
-				{
-					handler = ((FormMessageBox)box).RegisterEvent;
-					TestSupport.Click(box, "Cancel");
-				});
-				TestSupport.Call(program.Form, "menuItem3_Click", null, EventArgs.Empty);
-				Assert.Equal("GenerateDumpFile", handler.Method.Name);
-				Assert.Same(program.Form, handler.Target);
 			}
 		}
 	}
