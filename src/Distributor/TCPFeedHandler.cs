@@ -204,8 +204,8 @@ namespace RENBEMEX.MIS.Distributor.FeedHandler
 				{
 					Interlocked.Decrement(ref m_NonSSLPendingCount);
 				}
-				lock (m_Subscribers) m_Subscribers.Remove(subscriber.SubscriberId);
 				ScripStore.AddSubscriptions(-subscriber.Dispose());
+				lock (m_Subscribers) m_Subscribers.Remove(subscriber.SubscriberId);
 				Log("Subscriber " + subscriber.SubscriberId + " [" + subscriber.DealerId + "] disconnected");
 			}
 		}
