@@ -35,7 +35,6 @@ namespace RENBEMEX.MIS.Distributor
 		readonly Stopwatch m_SinceLive = Stopwatch.StartNew();
 		volatile bool m_RoundRobin;
 		volatile bool m_OverrideMarketEvents;
-		Thread m_RoundRobinThread;
 
 		public InfoDistributor(DistributionConfiguration config, InternalStore store)
 		{
@@ -124,10 +123,10 @@ namespace RENBEMEX.MIS.Distributor
 				return;
 			}
 			m_RoundRobin = true;
-			m_RoundRobinThread = new Thread(RoundRobin);
-			m_RoundRobinThread.Name = "RoundRobin";
-			m_RoundRobinThread.IsBackground = true;
-			m_RoundRobinThread.Start();
+			Thread thread = new Thread(RoundRobin);
+			thread.Name = "RoundRobin";
+			thread.IsBackground = true;
+			thread.Start();
 		}
 
 		void RoundRobin()

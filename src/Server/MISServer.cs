@@ -54,7 +54,6 @@ namespace RENBEMEX.ODIN.MISServer.Left
 		readonly InfoDistributor m_Distributor;
 		volatile bool m_Running;
 		TcpClient m_Client;
-		Thread m_Thread;
 
 		public MISReceiver(EndPointConfiguration upstream, InternalStore store, InfoDistributor distributor)
 		{
@@ -66,10 +65,10 @@ namespace RENBEMEX.ODIN.MISServer.Left
 		public void Start()
 		{
 			m_Running = true;
-			m_Thread = new Thread(Run);
-			m_Thread.Name = "MISReceiver";
-			m_Thread.IsBackground = true;
-			m_Thread.Start();
+			Thread thread = new Thread(Run);
+			thread.Name = "MISReceiver";
+			thread.IsBackground = true;
+			thread.Start();
 		}
 
 		public void Stop()

@@ -108,7 +108,7 @@ namespace RENBEMEX.ODIN.MISServer.Left.Storage
 	/// <summary>
 	/// Latest frame of each key, replaced by every newer one.
 	/// </summary>
-	public class KeyedStore : Store
+	public abstract class KeyedStore : Store
 	{
 		protected readonly Dictionary<TheKey, StoreItem> m_Items = new Dictionary<TheKey, StoreItem>();
 
@@ -135,10 +135,7 @@ namespace RENBEMEX.ODIN.MISServer.Left.Storage
 			lock (m_Items) m_Items[packet.Key] = NewItem(packet);
 		}
 
-		protected virtual StoreItem NewItem(MarketPacket packet)
-		{
-			return new BCastIndicesStoreItem(packet);
-		}
+		protected abstract StoreItem NewItem(MarketPacket packet);
 	}
 
 	public class ScripStore : KeyedStore
@@ -178,6 +175,11 @@ namespace RENBEMEX.ODIN.MISServer.Left.Storage
 	public class BCastIndicesStore : KeyedStore
 	{
 		public BCastIndicesStore(string name) : base(name) { }
+
+		protected override StoreItem NewItem(MarketPacket packet)
+		{
+			return new BCastIndicesStoreItem(packet);
+		}
 	}
 
 	/// <summary>

@@ -55,7 +55,7 @@ namespace RENBEMEX.MIS.Tests
 		public SubscriberQueue WaitFor(string dealerId, Func<SubscriberQueue, bool> condition = null)
 		{
 			SubscriberQueue found = null;
-			Wait.For(() => (found = Tcp.GetSubscriberList().FirstOrDefault(s => s.DealerId == dealerId && (condition == null || condition(s)))) != null);
+			TestSupport.Pump(() => (found = Tcp.GetSubscriberList().FirstOrDefault(s => s.DealerId == dealerId && (condition == null || condition(s)))) != null);
 			return found;
 		}
 
@@ -88,7 +88,7 @@ namespace RENBEMEX.MIS.Tests
 		public void Dispose()
 		{
 			Server.Stop();
-			Wait.For(() => Tcp.GetSubscriberList().Length == 0);
+			TestSupport.Pump(() => Tcp.GetSubscriberList().Length == 0);
 			Upstream.Dispose();
 			Udp.Close();
 		}
@@ -108,7 +108,7 @@ namespace RENBEMEX.MIS.Tests
 			{
 				test.Upstream.Send(1, MarketPacket.MBOMBP, 1001, "0123456789abcdefXYZ");
 				test.Upstream.Send(1, MarketPacket.MBOMBP, 1002, "stored");
-				Assert.True(Wait.For(() => test.Server.Store.GetStore("MBOMBPStore").Count == 2));
+				Assert.True(TestSupport.Pump(() => test.Server.Store.GetStore("MBOMBPStore").Count == 2));
 
 				Constants.ConstantsObj.SEND_RESPONSE_DATA_TCP = 1;
 				TestSubscriber mbombp = test.Connect("D1");
@@ -156,7 +156,7 @@ namespace RENBEMEX.MIS.Tests
 				test.Upstream.Send(1, MarketPacket.MBOMBP, 5, "to TCP only");
 				Assert.Equal("to TCP only", tcp.Read().PayloadText);
 				Assert.Null(udp.Read(500));
-				Assert.True(Wait.For(() => test.WaitFor("D1").ClientStatistics.BlockCount == 1));
+				Assert.True(TestSupport.Pump(() => test.WaitFor("D1").ClientStatistics.BlockCount == 1));
 
 				FormConnections form = new FormConnections(test.Tcp, test.Server.InfoDistributor.BroadcastFeedHandler);
 				form.Show();
@@ -252,11 +252,11 @@ namespace RENBEMEX.MIS.Tests
 				Assert.Equal(before + 2, ScripStore.GetSubscriptionCount());
 
 				subscriber.Dispose();
-				Assert.True(Wait.For(() => test.Tcp.GetSubscriberList().Length == 0));
+				Assert.True(TestSupport.Pump(() => test.Tcp.GetSubscriberList().Length == 0));
 				Assert.True(queue.isDisposed);
 				Assert.Empty(queue.SubscriptionList);
 				Assert.Equal(before, ScripStore.GetSubscriptionCount());
-				Assert.True(Wait.For(() => test.Tcp.DeliveryServer.CurrentConnections == 0));
+				Assert.True(TestSupport.Pump(() => test.Tcp.DeliveryServer.CurrentConnections == 0));
 			}
 			Notifier.Notification -= note;
 			lock (log)
@@ -312,7 +312,7 @@ namespace RENBEMEX.MIS.Tests
 				test.Upstream.Send(1, MarketPacket.MBOMBP, 1);
 				test.Upstream.Send(1, MarketPacket.MBOMBP, 2);
 				Assert.Equal(new[] { 1, 2 }, test.ReadDatagram().Select(p => p.Token));
-				Assert.True(Wait.For(() => test.UdpServer.PacketSendCount == 2));
+				Assert.True(TestSupport.Pump(() => test.UdpServer.PacketSendCount == 2));
 
 				UDPDeliveryClient client = (UDPDeliveryClient)test.UdpServer.UDPClientList[test.Profile.ProfileID];
 				lock (client) client.MinClientPacketWaitCount = 10;
@@ -320,11 +320,11 @@ namespace RENBEMEX.MIS.Tests
 				{
 					test.Upstream.Send(1, MarketPacket.MBOMBP, token);
 				}
-				Assert.True(Wait.For(() => test.Server.Store.PacketsRecd == 7));
+				Assert.True(TestSupport.Pump(() => test.Server.Store.PacketsRecd == 7));
 				Assert.Null(test.ReadDatagram(300));
 				lock (client) client.MinClientTimeWaitInterval = 10;
 				Assert.Equal(new[] { 3, 4, 5 }, test.ReadDatagram().Select(p => p.Token));
-				Assert.True(Wait.For(() => test.UdpServer.PacketSendCount == 5));
+				Assert.True(TestSupport.Pump(() => test.UdpServer.PacketSendCount == 5));
 			}
 		}
 
@@ -376,9 +376,9 @@ namespace RENBEMEX.MIS.Tests
 				Assert.NotNull(test.ReadDatagram());
 
 				TestSupport.Call(form, "button2_Click", null, EventArgs.Empty);
-				Thread(200);
+				System.Threading.Thread.Sleep(200);
 				long sent = test.UdpServer.PacketSendCount;
-				Thread(300);
+				System.Threading.Thread.Sleep(300);
 				Assert.Equal(sent, test.UdpServer.PacketSendCount);
 
 				test.Upstream.Send(1, MarketPacket.MBOMBP, 3);
@@ -389,11 +389,6 @@ namespace RENBEMEX.MIS.Tests
 				TestSupport.Call(form, "button2_Click", null, EventArgs.Empty);
 				form.Dispose();
 			}
-		}
-
-		static void Thread(int milliseconds)
-		{
-			System.Threading.Thread.Sleep(milliseconds);
 		}
 	}
 }

@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using RENBEMEX.Common;
 using RENBEMEX.ODIN.MISServer.Left.Storage;
 
@@ -103,23 +102,6 @@ namespace RENBEMEX.MIS.Tests
 		public void Dispose()
 		{
 			m_Client.Close();
-		}
-	}
-
-	static class Wait
-	{
-		public static bool For(Func<bool> condition, int milliseconds = 5000)
-		{
-			DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
-			while (!condition())
-			{
-				if (DateTime.Now > end)
-				{
-					return false;
-				}
-				Thread.Sleep(20);
-			}
-			return true;
 		}
 	}
 }

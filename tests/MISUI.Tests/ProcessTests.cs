@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Xml.Serialization;
 using RENBEMEX.Common;
 using Xunit;
 
@@ -39,11 +38,7 @@ namespace RENBEMEX.MIS.Tests
 		{
 			TestSupport.WriteConfig(TestSupport.Config(mode), m_Folder);
 			string file = Path.Combine(m_Folder, "MISDlls", "Constants.xml");
-			Constants constants;
-			using (FileStream stream = File.OpenRead(file))
-			{
-				constants = (Constants)new XmlSerializer(typeof(Constants)).Deserialize(stream);
-			}
+			Constants constants = TestSupport.ReadConstants(file);
 			change(constants);
 			constants.Save(file);
 			return constants;

@@ -86,16 +86,16 @@ namespace RENBEMEX.MIS.Tests
 			try
 			{
 				server.Start();
-				Assert.True(Wait.For(() => { lock (log) return log.Any(l => l.Contains("not reachable")); }));
+				Assert.True(TestSupport.Pump(() => { lock (log) return log.Any(l => l.Contains("not reachable")); }));
 				using (FakeUpstream upstream = new FakeUpstream(config.ReceiverConfig.TCPConfiguration.Port))
 				{
 					upstream.Send(1, MarketPacket.MBOMBP, 1);
-					Assert.True(Wait.For(() => server.Store.PacketsRecd == 1));
+					Assert.True(TestSupport.Pump(() => server.Store.PacketsRecd == 1));
 				}
 				using (FakeUpstream upstream = new FakeUpstream(config.ReceiverConfig.TCPConfiguration.Port))
 				{
 					upstream.Send(1, MarketPacket.MBOMBP, 2);
-					Assert.True(Wait.For(() => server.Store.PacketsRecd == 2));
+					Assert.True(TestSupport.Pump(() => server.Store.PacketsRecd == 2));
 				}
 				lock (log) Assert.Contains(log, l => l.Contains("closed the connection"));
 			}

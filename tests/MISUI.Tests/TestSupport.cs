@@ -89,17 +89,21 @@ namespace RENBEMEX.MIS.Tests
 		public static Constants ResetConstants()
 		{
 			Environment.CurrentDirectory = Folder;
-			Constants shipped;
-			using (FileStream stream = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MISDlls", "Constants.xml")))
-			{
-				shipped = (Constants)new XmlSerializer(typeof(Constants)).Deserialize(stream);
-			}
+			Constants shipped = ReadConstants(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MISDlls", "Constants.xml"));
 			Constants constants = Constants.ConstantsObj;
 			foreach (FieldInfo field in typeof(Constants).GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
 				field.SetValue(constants, field.GetValue(shipped));
 			}
 			return constants;
+		}
+
+		public static Constants ReadConstants(string file)
+		{
+			using (FileStream stream = File.OpenRead(file))
+			{
+				return (Constants)new XmlSerializer(typeof(Constants)).Deserialize(stream);
+			}
 		}
 
 		public static T Get<T>(object target, string name)
