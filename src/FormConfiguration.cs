@@ -874,14 +874,14 @@ namespace RENBEMEX.MIS.UI
                 panelTCPIP.Visible = false;
                 panelUDP.Visible = true;
                 // With UDP alone the TCP panel is hidden, so the UDP panel moves up into its
-                // place. Nothing moves it back, so a later TCPUDP load keeps that top and the
-                // panels overlap.
+                // place; a TCPUDP load moves it back below the SSL panel.
                 panelUDP.Top = panelTCPIP.Top;
             }
             else if( Config.DistributionConfig.DistributorType == FeedHandlerType.TCPUDP )
             {
                 panelTCPIP.Visible = true;
                 panelUDP.Visible = true;
+                panelUDP.Top = panelSSL.Bottom + (panelSSL.Top - panelTCPIP.Bottom);
             }
 
             textBoxLocalIPAddress.Text = Config.DistributionConfig.TCPLocalIp;

@@ -359,9 +359,8 @@ namespace RENBEMEX.MIS.UI
             {
                 ExceptionMgr.Publish(ex);
             }
-            // Replaces the matched-row count with the total array length, so the title's
-            // subscriber figure counts every subscriber while the UDP figure counts only matches.
-            SubscriberCnt = arrayLst.Length;
+            // The title counts the rows listed, the subscribers that matched.
+            SubscriberCnt = listViewSubscriber.Items.Count;
             int TCPSubCnt = SubscriberCnt - UDPAliveCnt;
             this.Text = "Connections [Subscribers : " + SubscriberCnt.ToString() + "] [UDPAlive Subscriber : " +
                 UDPAliveCnt.ToString() + "] [TCP Subscribers : " + TCPSubCnt.ToString() + "]";
@@ -396,7 +395,8 @@ namespace RENBEMEX.MIS.UI
 
         private void listViewSubscriber_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            // F7 and F9 need a selected row; F8, F10 and F11 pass with none.
+            // F7 and F9 need a selected row; F8, F10 and F11 pass with none. F10 needs the TCP
+            // handler and F8 the UDP one, which the constructor allows to be null.
             if (listViewSubscriber.SelectedItems.Count <= 0 && e.KeyCode != Keys.F8 && e.KeyCode != Keys.F10 && e.KeyCode != Keys.F11)
                 return;
 
@@ -445,7 +445,7 @@ namespace RENBEMEX.MIS.UI
                     }
                 }
             }
-            else if (e.KeyCode == Keys.F10)
+            else if (e.KeyCode == Keys.F10 && m_tcpFeedHandler != null)
             {
                 // Argument order must match the FormQueueCount constructor: total connections, SSL
                 // connections, SSL pending, non-SSL pending.
@@ -453,7 +453,7 @@ namespace RENBEMEX.MIS.UI
                 formqueuecount.MdiParent = this.MdiParent;
                 formqueuecount.Show();
             }
-            else if (e.KeyCode == Keys.F8)
+            else if (e.KeyCode == Keys.F8 && m_Brodcaster != null)
             {
                 FormThresholdConfig formThresholdConfig = new FormThresholdConfig(m_Brodcaster);
                 formThresholdConfig.MdiParent = this.MdiParent;

@@ -125,7 +125,7 @@ namespace RENBEMEX.MIS.UI
                         }
                         arrData = new byte[narrDataLen];
                         System.Buffer.BlockCopy(MyComponentSig, 0, arrData, 0, narrDataLen);
-                        System.Reflection.Assembly loadedAssem = appDomain.Load(MyComponentSig);
+                        System.Reflection.Assembly loadedAssem = appDomain.Load(arrData);
                         return loadedAssem;
                     }
                 }
@@ -568,8 +568,8 @@ namespace RENBEMEX.MIS.UI
                         {
                             string[] TagArr = System.IO.File.ReadAllLines(System.Environment.CurrentDirectory.ToString() + "\\MISDlls\\WFHAPITags.DAT");
                             // Only the first line of WFHAPITags.DAT is passed to the tag store.
-                            // Any later lines are ignored.
-                            WFHAPITagStorage.UpdateAPITagStore(TagArr[0]);
+                            // Any later lines are ignored; an empty file gives no tags.
+                            WFHAPITagStorage.UpdateAPITagStore(TagArr.Length > 0 ? TagArr[0] : string.Empty);
                         }
                         else
                         {

@@ -30,6 +30,9 @@ namespace RENBEMEX.MIS.UI
                 textBoxLog.BackColor = Color.RosyBrown;
                 textBoxLog.Font = new Font("Vrinda", 12);
             }
+			// The handle is made here, on the constructing UI thread, so that InvokeRequired is true
+			// for a worker thread's notification even before the window is shown.
+			CreateHandle();
 			// The static event keeps a reference to this form, so it never becomes garbage while
 			// subscribed.
 			Notifier.Notification +=new NotificationEventHandler(Notifier_Notification);

@@ -22,7 +22,7 @@ namespace RENBEMEX.MIS.UI
 
 		/// <summary>
 		/// Stays null when the queue or its statistics are null, because the grid is only built
-		/// inside that check.
+		/// inside that check; F5 then refreshes nothing.
 		/// </summary>
 		HashDataGrid hashDataGrid;
 		DeliveryClientStatistics m_ClientStatistics;
@@ -112,6 +112,8 @@ namespace RENBEMEX.MIS.UI
 		/// </summary>
 		private void UpdateValues()
 		{
+			if (hashDataGrid == null)
+				return;
 			hashDataGrid.Set("TotalByteRecv",m_ClientStatistics.TotalByteRecv.ToString());
 			hashDataGrid.Set("TotalByteSend",m_ClientStatistics.TotalByteSend.ToString());
 			hashDataGrid.Set("BlockCount",m_ClientStatistics.BlockCount.ToString());

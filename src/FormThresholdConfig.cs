@@ -44,6 +44,14 @@ namespace RENBEMEX.MIS.UI
 		}
 		private void btnUpdate_Click(object sender, EventArgs e)
 		{
+			// All four values are read first, so text that is not a number changes nothing.
+			int queueSize, packetWaitCount, queueWaitSize, timeWaitInterval;
+			if (!int.TryParse(txtQsize.Text, out queueSize) || !int.TryParse(txtPackertWaitCount.Text, out packetWaitCount)
+				|| !int.TryParse(txtQwaitsize.Text, out queueWaitSize) || !int.TryParse(txtTimeInterval.Text, out timeWaitInterval))
+			{
+				MessageBox.Show("Please enter integer values!!!", this.Text);
+				return;
+			}
 			// Only the client for the first UDP connection profile is tuned; any other clients
 			// keep their previous thresholds.
 			Hashtable hashtable = m_Broadcaster.DeliveryServer.UDPClientList;
@@ -52,16 +60,15 @@ namespace RENBEMEX.MIS.UI
 			// partway through the update.
 			lock (UDPClient)
 			{
-				// Each value goes to the config and to the live client. Convert.ToInt32 throws on
-				// text that is not a number, which leaves the fields before it already changed.
-				AppConfig.Instance.DistributionConfig.UDPClientQueueSize = Convert.ToInt32(txtQsize.Text);
-				UDPClient.ClientQueueSize = Convert.ToInt32(txtQsize.Text);
-				AppConfig.Instance.DistributionConfig.UDPMinClientPacketWaitCount = Convert.ToInt32(txtPackertWaitCount.Text);
-				UDPClient.MinClientPacketWaitCount = Convert.ToInt32(txtPackertWaitCount.Text);
-				AppConfig.Instance.DistributionConfig.UDPMinClientQueueWaitSize = Convert.ToInt32(txtQwaitsize.Text);
-				UDPClient.MinClientQueueWaitSize = Convert.ToInt32(txtQwaitsize.Text);
-				AppConfig.Instance.DistributionConfig.UDPMinClientTimeWaitInterval = Convert.ToInt32(txtTimeInterval.Text);
-				UDPClient.MinClientTimeWaitInterval = Convert.ToInt32(txtTimeInterval.Text);
+				// Each value goes to the config and to the live client.
+				AppConfig.Instance.DistributionConfig.UDPClientQueueSize = queueSize;
+				UDPClient.ClientQueueSize = queueSize;
+				AppConfig.Instance.DistributionConfig.UDPMinClientPacketWaitCount = packetWaitCount;
+				UDPClient.MinClientPacketWaitCount = packetWaitCount;
+				AppConfig.Instance.DistributionConfig.UDPMinClientQueueWaitSize = queueWaitSize;
+				UDPClient.MinClientQueueWaitSize = queueWaitSize;
+				AppConfig.Instance.DistributionConfig.UDPMinClientTimeWaitInterval = timeWaitInterval;
+				UDPClient.MinClientTimeWaitInterval = timeWaitInterval;
 			}
 		}
 

@@ -198,6 +198,16 @@ namespace RENBEMEX.MIS.Tests
 				{
 					opened.Dispose();
 				}
+
+				using (FormConnections withoutHandlers = new FormConnections(null, null))
+				using (FormSubscriberSocketInfo withoutQueue = new FormSubscriberSocketInfo(null))
+				{
+					int open = Application.OpenForms.Count;
+					TestSupport.Call(withoutHandlers, "listViewSubscriber_KeyDown", null, new KeyEventArgs(Keys.F10));
+					TestSupport.Call(withoutHandlers, "listViewSubscriber_KeyDown", null, new KeyEventArgs(Keys.F8));
+					Assert.Equal(open, Application.OpenForms.Count);
+					TestSupport.Call(withoutQueue, "FormSubscriberSocketInfo_KeyDown", null, new KeyEventArgs(Keys.F5));
+				}
 				GC.KeepAlive(tcp);
 				GC.KeepAlive(udp);
 			}

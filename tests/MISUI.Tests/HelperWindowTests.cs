@@ -40,6 +40,14 @@ namespace RENBEMEX.MIS.Tests
 				Assert.Equal(3, client.MinClientPacketWaitCount);
 				Assert.Equal(3, AppConfig.Instance.DistributionConfig.UDPMinClientPacketWaitCount);
 
+				TestSupport.Get<TextBox>(threshold, "txtPackertWaitCount").Text = "4";
+				TestSupport.Get<TextBox>(threshold, "txtTimeInterval").Text = "ten";
+				TestSupport.OnForm(TestSupport.IsMessageBox, box => TestSupport.Click(box, "OK"));
+				TestSupport.Click(threshold, "Update");
+				Assert.Equal(3, client.MinClientPacketWaitCount);
+				Assert.Equal(3, AppConfig.Instance.DistributionConfig.UDPMinClientPacketWaitCount);
+				TestSupport.Get<TextBox>(threshold, "txtTimeInterval").Text = "600000";
+
 				for (int token = 1; token <= 3; token++)
 				{
 					test.Upstream.Send(1, MarketPacket.MBOMBP, token);
