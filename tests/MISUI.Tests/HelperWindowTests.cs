@@ -46,7 +46,6 @@ namespace RENBEMEX.MIS.Tests
 				TestSupport.Click(threshold, "Update");
 				Assert.Equal(3, client.MinClientPacketWaitCount);
 				Assert.Equal(3, AppConfig.Instance.DistributionConfig.UDPMinClientPacketWaitCount);
-				TestSupport.Get<TextBox>(threshold, "txtTimeInterval").Text = "600000";
 
 				for (int token = 1; token <= 3; token++)
 				{
