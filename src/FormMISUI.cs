@@ -19,13 +19,13 @@ namespace RENBEMEX.MIS.UI
 		#region Form Controls
 		private System.Windows.Forms.StatusBar statusBarMISUI;
 		private System.Windows.Forms.MainMenu mainMenuMISUI;
-		private System.Windows.Forms.MenuItem menuItem1;
-		private System.Windows.Forms.MenuItem menuItem3;
-		private System.Windows.Forms.MenuItem menuItem4;
-		private System.Windows.Forms.MenuItem menuItem6;
+		private System.Windows.Forms.MenuItem menuItemSystem;
+		private System.Windows.Forms.MenuItem menuItemExit;
+		private System.Windows.Forms.MenuItem menuItemReports;
+		private System.Windows.Forms.MenuItem menuItemWindow;
 		private System.Windows.Forms.MenuItem menuItemConfiguration;
-		private System.Windows.Forms.MenuItem menuItem7;
-		private System.Windows.Forms.MenuItem menuItem9;
+		private System.Windows.Forms.MenuItem menuItemReportsSeparator;
+		private System.Windows.Forms.MenuItem menuItemSystemSeparator;
 		private System.Windows.Forms.MenuItem menuItemLog;
 		#endregion
 
@@ -48,8 +48,8 @@ namespace RENBEMEX.MIS.UI
 		private System.Windows.Forms.MenuItem menuItemStoreContents;
 		private System.Windows.Forms.ContextMenu StatusBarContextMenu;
 		private System.Windows.Forms.MenuItem menuItemShowHide;
-		private System.Windows.Forms.MenuItem menuItemSeperator;
-		private System.Windows.Forms.MenuItem menuItem8;
+		private System.Windows.Forms.MenuItem menuItemTraySeparator;
+		private System.Windows.Forms.MenuItem menuItemTrayExit;
 		private System.Windows.Forms.NotifyIcon StatusBarNotification;
 
 		#endregion
@@ -59,16 +59,16 @@ namespace RENBEMEX.MIS.UI
 		private System.Windows.Forms.StatusBarPanel statusBarPanelConnection;
 		private System.Windows.Forms.MenuItem menuItemUtil;
 		private System.Windows.Forms.MenuItem menuItemUtilRoundRobin;
-		private System.Windows.Forms.MenuItem menuItemUtilPassworProtect;
+		private System.Windows.Forms.MenuItem menuItemUtilPasswordProtect;
 		private System.Windows.Forms.MenuItem mnuItmStepBCastSettings;
 		private System.Windows.Forms.MenuItem mnuItmResponseOnRequest;
         private System.Windows.Forms.MenuItem mnuItmResponseMBOMBP;
         private System.Windows.Forms.MenuItem mnuItmResponseTouchline;
         private System.Windows.Forms.MenuItem mnuItmNoResponse;
         private System.Windows.Forms.MenuItem MenuItemEnableLogs;
-        private System.Windows.Forms.MenuItem menuItem2;
-        private System.Windows.Forms.MenuItem menuItem5;
-        private System.Windows.Forms.MenuItem menuItem10;
+        private System.Windows.Forms.MenuItem menuItemMISReceiveLog;
+        private System.Windows.Forms.MenuItem menuItemWFHLog;
+        private System.Windows.Forms.MenuItem menuItemScripStoreLog;
 		private System.ComponentModel.IContainer components;
 		System.Threading.Thread startMISThread = null;
 
@@ -205,35 +205,35 @@ namespace RENBEMEX.MIS.UI
 			this.statusBarPacketSend = new System.Windows.Forms.StatusBarPanel();
 			this.statusBarPanelConnection = new System.Windows.Forms.StatusBarPanel();
 			this.mainMenuMISUI = new System.Windows.Forms.MainMenu(this.components);
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.menuItemSystem = new System.Windows.Forms.MenuItem();
 			this.menuItemConfiguration = new System.Windows.Forms.MenuItem();
 			this.menuItemLog = new System.Windows.Forms.MenuItem();
-			this.menuItem9 = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
-			this.menuItem4 = new System.Windows.Forms.MenuItem();
+			this.menuItemSystemSeparator = new System.Windows.Forms.MenuItem();
+			this.menuItemExit = new System.Windows.Forms.MenuItem();
+			this.menuItemReports = new System.Windows.Forms.MenuItem();
 			this.menuItemConnections = new System.Windows.Forms.MenuItem();
-			this.menuItem7 = new System.Windows.Forms.MenuItem();
+			this.menuItemReportsSeparator = new System.Windows.Forms.MenuItem();
 			this.menuItemShowStatistics = new System.Windows.Forms.MenuItem();
 			this.menuItemStoreContents = new System.Windows.Forms.MenuItem();
 			this.menuItemUtil = new System.Windows.Forms.MenuItem();
 			this.menuItemUtilRoundRobin = new System.Windows.Forms.MenuItem();
-			this.menuItemUtilPassworProtect = new System.Windows.Forms.MenuItem();
+			this.menuItemUtilPasswordProtect = new System.Windows.Forms.MenuItem();
 			this.mnuItmStepBCastSettings = new System.Windows.Forms.MenuItem();
 			this.mnuItmResponseOnRequest = new System.Windows.Forms.MenuItem();
 			this.mnuItmResponseMBOMBP = new System.Windows.Forms.MenuItem();
 			this.mnuItmResponseTouchline = new System.Windows.Forms.MenuItem();
 			this.mnuItmNoResponse = new System.Windows.Forms.MenuItem();
 			this.MenuItemEnableLogs = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
-			this.menuItem5 = new System.Windows.Forms.MenuItem();
-			this.menuItem6 = new System.Windows.Forms.MenuItem();
+			this.menuItemMISReceiveLog = new System.Windows.Forms.MenuItem();
+			this.menuItemWFHLog = new System.Windows.Forms.MenuItem();
+			this.menuItemWindow = new System.Windows.Forms.MenuItem();
 			this.timerStatistic = new System.Windows.Forms.Timer(this.components);
 			this.StatusBarContextMenu = new System.Windows.Forms.ContextMenu();
 			this.menuItemShowHide = new System.Windows.Forms.MenuItem();
-			this.menuItemSeperator = new System.Windows.Forms.MenuItem();
-			this.menuItem8 = new System.Windows.Forms.MenuItem();
+			this.menuItemTraySeparator = new System.Windows.Forms.MenuItem();
+			this.menuItemTrayExit = new System.Windows.Forms.MenuItem();
 			this.StatusBarNotification = new System.Windows.Forms.NotifyIcon(this.components);
-			this.menuItem10 = new System.Windows.Forms.MenuItem();
+			this.menuItemScripStoreLog = new System.Windows.Forms.MenuItem();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarMessage)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPacketRecv)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPacketSend)).BeginInit();
@@ -275,20 +275,20 @@ namespace RENBEMEX.MIS.UI
 			// mainMenuMISUI
 			// 
 			this.mainMenuMISUI.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																						  this.menuItem1,
-																						  this.menuItem4,
+																						  this.menuItemSystem,
+																						  this.menuItemReports,
 																						  this.menuItemUtil,
-																						  this.menuItem6});
+																						  this.menuItemWindow});
 			// 
-			// menuItem1
+			// menuItemSystem
 			// 
-			this.menuItem1.Index = 0;
-			this.menuItem1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.menuItemSystem.Index = 0;
+			this.menuItemSystem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					   this.menuItemConfiguration,
 																					   this.menuItemLog,
-																					   this.menuItem9,
-																					   this.menuItem3});
-			this.menuItem1.Text = "&System";
+																					   this.menuItemSystemSeparator,
+																					   this.menuItemExit});
+			this.menuItemSystem.Text = "&System";
 			// 
 			// menuItemConfiguration
 			// 
@@ -302,26 +302,26 @@ namespace RENBEMEX.MIS.UI
 			this.menuItemLog.Text = "&Log";
 			this.menuItemLog.Click += new System.EventHandler(this.menuItemLog_Click);
 			// 
-			// menuItem9
+			// menuItemSystemSeparator
 			// 
-			this.menuItem9.Index = 2;
-			this.menuItem9.Text = "-";
+			this.menuItemSystemSeparator.Index = 2;
+			this.menuItemSystemSeparator.Text = "-";
 			// 
-			// menuItem3
+			// menuItemExit
 			// 
-			this.menuItem3.Index = 3;
-			this.menuItem3.Text = "E&xit";
-			this.menuItem3.Click += new System.EventHandler(this.menuItem3_Click);
+			this.menuItemExit.Index = 3;
+			this.menuItemExit.Text = "E&xit";
+			this.menuItemExit.Click += new System.EventHandler(this.menuItemExit_Click);
 			// 
-			// menuItem4
+			// menuItemReports
 			// 
-			this.menuItem4.Index = 1;
-			this.menuItem4.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.menuItemReports.Index = 1;
+			this.menuItemReports.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					   this.menuItemConnections,
-																					   this.menuItem7,
+																					   this.menuItemReportsSeparator,
 																					   this.menuItemShowStatistics,
 																					   this.menuItemStoreContents});
-			this.menuItem4.Text = "&Reports";
+			this.menuItemReports.Text = "&Reports";
 			// 
 			// menuItemConnections
 			// 
@@ -329,10 +329,10 @@ namespace RENBEMEX.MIS.UI
 			this.menuItemConnections.Text = "Connectio&ns";
 			this.menuItemConnections.Click += new System.EventHandler(this.menuItemConnections_Click);
 			// 
-			// menuItem7
+			// menuItemReportsSeparator
 			// 
-			this.menuItem7.Index = 1;
-			this.menuItem7.Text = "-";
+			this.menuItemReportsSeparator.Index = 1;
+			this.menuItemReportsSeparator.Text = "-";
 			// 
 			// menuItemShowStatistics
 			// 
@@ -351,7 +351,7 @@ namespace RENBEMEX.MIS.UI
 			this.menuItemUtil.Index = 2;
 			this.menuItemUtil.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																						 this.menuItemUtilRoundRobin,
-																						 this.menuItemUtilPassworProtect,
+																						 this.menuItemUtilPasswordProtect,
 																						 this.mnuItmStepBCastSettings,
 																						 this.mnuItmResponseOnRequest,
 																						 this.MenuItemEnableLogs});
@@ -363,11 +363,11 @@ namespace RENBEMEX.MIS.UI
 			this.menuItemUtilRoundRobin.Text = "Round Robin";
 			this.menuItemUtilRoundRobin.Click += new System.EventHandler(this.menuItemUtilRoundRobin_Click);
 			// 
-			// menuItemUtilPassworProtect
+			// menuItemUtilPasswordProtect
 			// 
-			this.menuItemUtilPassworProtect.Index = 1;
-			this.menuItemUtilPassworProtect.Text = "&Password Protection";
-			this.menuItemUtilPassworProtect.Click += new System.EventHandler(this.menuItemUtilPassworProtect_Click);
+			this.menuItemUtilPasswordProtect.Index = 1;
+			this.menuItemUtilPasswordProtect.Text = "&Password Protection";
+			this.menuItemUtilPasswordProtect.Click += new System.EventHandler(this.menuItemUtilPasswordProtect_Click);
 			// 
 			// mnuItmStepBCastSettings
 			// 
@@ -407,29 +407,29 @@ namespace RENBEMEX.MIS.UI
 			// 
 			this.MenuItemEnableLogs.Index = 4;
 			this.MenuItemEnableLogs.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																								this.menuItem2,
-																								this.menuItem5,
-																								this.menuItem10});
+																								this.menuItemMISReceiveLog,
+																								this.menuItemWFHLog,
+																								this.menuItemScripStoreLog});
 			this.MenuItemEnableLogs.Text = "Enable Logging";
-			this.MenuItemEnableLogs.Click += new System.EventHandler(this.menuItem2_Click);
+			this.MenuItemEnableLogs.Click += new System.EventHandler(this.MenuItemEnableLogs_Click);
 			// 
-			// menuItem2
+			// menuItemMISReceiveLog
 			// 
-			this.menuItem2.Index = 0;
-			this.menuItem2.Text = "MIS Receive Log";
-			this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click_1);
+			this.menuItemMISReceiveLog.Index = 0;
+			this.menuItemMISReceiveLog.Text = "MIS Receive Log";
+			this.menuItemMISReceiveLog.Click += new System.EventHandler(this.menuItemMISReceiveLog_Click);
 			// 
-			// menuItem5
+			// menuItemWFHLog
 			// 
-			this.menuItem5.Index = 1;
-			this.menuItem5.Text = "WFH Log";
-			this.menuItem5.Click += new System.EventHandler(this.menuItem5_Click);
+			this.menuItemWFHLog.Index = 1;
+			this.menuItemWFHLog.Text = "WFH Log";
+			this.menuItemWFHLog.Click += new System.EventHandler(this.menuItemWFHLog_Click);
 			// 
-			// menuItem6
+			// menuItemWindow
 			// 
-			this.menuItem6.Index = 3;
-			this.menuItem6.MdiList = true;
-			this.menuItem6.Text = "&Window";
+			this.menuItemWindow.Index = 3;
+			this.menuItemWindow.MdiList = true;
+			this.menuItemWindow.Text = "&Window";
 			// 
 			// timerStatistic
 			// 
@@ -440,8 +440,8 @@ namespace RENBEMEX.MIS.UI
 			// 
 			this.StatusBarContextMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																								  this.menuItemShowHide,
-																								  this.menuItemSeperator,
-																								  this.menuItem8});
+																								  this.menuItemTraySeparator,
+																								  this.menuItemTrayExit});
 			// 
 			// menuItemShowHide
 			// 
@@ -449,16 +449,16 @@ namespace RENBEMEX.MIS.UI
 			this.menuItemShowHide.Text = "Show/Hide";
 			this.menuItemShowHide.Click += new System.EventHandler(this.menuItemShowHide_Click);
 			// 
-			// menuItemSeperator
+			// menuItemTraySeparator
 			// 
-			this.menuItemSeperator.Index = 1;
-			this.menuItemSeperator.Text = "-";
+			this.menuItemTraySeparator.Index = 1;
+			this.menuItemTraySeparator.Text = "-";
 			// 
-			// menuItem8
+			// menuItemTrayExit
 			// 
-			this.menuItem8.Index = 2;
-			this.menuItem8.Text = "Exit";
-			this.menuItem8.Click += new System.EventHandler(this.menuItem8_Click);
+			this.menuItemTrayExit.Index = 2;
+			this.menuItemTrayExit.Text = "Exit";
+			this.menuItemTrayExit.Click += new System.EventHandler(this.menuItemTrayExit_Click);
 			// 
 			// StatusBarNotification
 			// 
@@ -467,11 +467,11 @@ namespace RENBEMEX.MIS.UI
 			this.StatusBarNotification.Text = "MIS/SBS";
 			this.StatusBarNotification.Visible = true;
 			// 
-			// menuItem10
+			// menuItemScripStoreLog
 			// 
-			this.menuItem10.Index = 2;
-			this.menuItem10.Text = "Scrip Store Log";
-			this.menuItem10.Click += new System.EventHandler(this.menuItem10_Click);
+			this.menuItemScripStoreLog.Index = 2;
+			this.menuItemScripStoreLog.Text = "Scrip Store Log";
+			this.menuItemScripStoreLog.Click += new System.EventHandler(this.menuItemScripStoreLog_Click);
 			// 
 			// FormMISUI
 			// 
@@ -630,7 +630,7 @@ namespace RENBEMEX.MIS.UI
 						break;
 				}
 
-                menuItem10.Checked = RENBEMEX.Common.Constants.ConstantsObj.Enable_ScripStoreLogs;
+                menuItemScripStoreLog.Checked = RENBEMEX.Common.Constants.ConstantsObj.Enable_ScripStoreLogs;
 
 				StartMISThread();
 				
@@ -823,7 +823,7 @@ namespace RENBEMEX.MIS.UI
 			statusBarPacketRecv.ToolTipText = misServer.Store.Packets.ToString();
 		}
 		
-		private void menuItem3_Click(object sender, System.EventArgs e)
+		private void menuItemExit_Click(object sender, System.EventArgs e)
 		{
 			// The dialog's checkbox value reaches GenerateDumpFile through RegisterEvent. That
 			// method always ends by calling ExitApp.
@@ -881,18 +881,18 @@ namespace RENBEMEX.MIS.UI
 			
 			if (Constants.ConstantsObj.MIS_PASSWORD_PROTECTION)
             {
-                menuItemUtilPassworProtect.Checked = true;
+                menuItemUtilPasswordProtect.Checked = true;
             }
 			else
 			{
-                menuItemUtilPassworProtect.Checked = false;
+                menuItemUtilPasswordProtect.Checked = false;
 
             }
 
             // Trim removes only leading and trailing '&', so "&Password Protection" becomes
             // "Password Protection". PadRight(7) widens "Enable" to the length of "Disable".
-            Notifier.Notify("*** " + menuItemUtilPassworProtect.Text.Trim(new char[] { '&' }) +
-                         " " + GetPasswordProtectionStatus(menuItemUtilPassworProtect.Checked).PadRight(7) + " ***");
+            Notifier.Notify("*** " + menuItemUtilPasswordProtect.Text.Trim(new char[] { '&' }) +
+                         " " + GetPasswordProtectionStatus(menuItemUtilPasswordProtect.Checked).PadRight(7) + " ***");
 
 		}
 
@@ -901,7 +901,7 @@ namespace RENBEMEX.MIS.UI
 			this.Visible = !this.Visible;
 		}
 
-		private void menuItem8_Click(object sender, System.EventArgs e)
+		private void menuItemTrayExit_Click(object sender, System.EventArgs e)
 		{
 			ExitApp();
 		}
@@ -927,17 +927,17 @@ namespace RENBEMEX.MIS.UI
 			}
 		}
 
-		private void menuItemUtilPassworProtect_Click(object sender, System.EventArgs e)
+		private void menuItemUtilPasswordProtect_Click(object sender, System.EventArgs e)
 		{
             // The prompt names the state the click would switch to, for example "Enable Password
             // Protection ?" while it is off.
-            DialogResult MsgBoxResult = MessageBox.Show(string.Format("{0} Password Protection ?", GetPasswordProtectionStatus(!menuItemUtilPassworProtect.Checked)), this.Text, MessageBoxButtons.YesNo);
+            DialogResult MsgBoxResult = MessageBox.Show(string.Format("{0} Password Protection ?", GetPasswordProtectionStatus(!menuItemUtilPasswordProtect.Checked)), this.Text, MessageBoxButtons.YesNo);
 
 			if (MsgBoxResult == DialogResult.No) return;
 
-			if (menuItemUtilPassworProtect.Checked)
+			if (menuItemUtilPasswordProtect.Checked)
 			{
-                RENBEMEX.Common.Constants.ConstantsObj.MIS_PASSWORD_PROTECTION = menuItemUtilPassworProtect.Checked = false;
+                RENBEMEX.Common.Constants.ConstantsObj.MIS_PASSWORD_PROTECTION = menuItemUtilPasswordProtect.Checked = false;
 			}
 			else
 			{
@@ -947,7 +947,7 @@ namespace RENBEMEX.MIS.UI
 				MsgBoxResult = frmPasswordProtect.ShowDialog();
 				if (MsgBoxResult != DialogResult.OK) return;
 
-                RENBEMEX.Common.Constants.ConstantsObj.MIS_PASSWORD_PROTECTION = menuItemUtilPassworProtect.Checked = true;
+                RENBEMEX.Common.Constants.ConstantsObj.MIS_PASSWORD_PROTECTION = menuItemUtilPasswordProtect.Checked = true;
 			}
 
 			string strFilePath = System.Environment.CurrentDirectory.ToString()+"\\MISDlls\\Constants.xml";
@@ -955,8 +955,8 @@ namespace RENBEMEX.MIS.UI
 			// persists along with every other value held in memory.
 			File.Delete(strFilePath);
             RENBEMEX.Common.Constants.ConstantsObj.Save(strFilePath);
-            Notifier.Notify("*** " + menuItemUtilPassworProtect.Text.Trim(new char[] { '&' }) +
-                         " " + GetPasswordProtectionStatus(menuItemUtilPassworProtect.Checked).PadRight(7) + " ***");
+            Notifier.Notify("*** " + menuItemUtilPasswordProtect.Text.Trim(new char[] { '&' }) +
+                         " " + GetPasswordProtectionStatus(menuItemUtilPasswordProtect.Checked).PadRight(7) + " ***");
 
 		}
 
@@ -1011,60 +1011,60 @@ namespace RENBEMEX.MIS.UI
 			RENBEMEX.Common.Constants.ConstantsObj.SEND_RESPONSE_DATA_TCP = 3;
 		}
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void MenuItemEnableLogs_Click(object sender, System.EventArgs e)
 		{
 			
 		}
 
-		private void menuItem5_Click(object sender, System.EventArgs e)
+		private void menuItemWFHLog_Click(object sender, System.EventArgs e)
 		{
 			// GetPasswordProtectionStatus is reused here only for its "Enable"/"Disable" wording.
-			DialogResult MsgBoxResult = MessageBox.Show(string.Format("{0} Logging ?", GetPasswordProtectionStatus(!menuItem5.Checked)), this.Text, MessageBoxButtons.YesNo);
+			DialogResult MsgBoxResult = MessageBox.Show(string.Format("{0} Logging ?", GetPasswordProtectionStatus(!menuItemWFHLog.Checked)), this.Text, MessageBoxButtons.YesNo);
 
 			if (MsgBoxResult == DialogResult.No)
 				return;
 
-			if (menuItem5.Checked)
+			if (menuItemWFHLog.Checked)
 			{
-				Constants.ConstantsObj.EnableLogWFH = menuItem5.Checked = false;
+				Constants.ConstantsObj.EnableLogWFH = menuItemWFHLog.Checked = false;
 				
 			}
 			else
 			{
-				Constants.ConstantsObj.EnableLogWFH = menuItem5.Checked = true;
+				Constants.ConstantsObj.EnableLogWFH = menuItemWFHLog.Checked = true;
 			}
 		}
 
-		private void menuItem2_Click_1(object sender, System.EventArgs e)
+		private void menuItemMISReceiveLog_Click(object sender, System.EventArgs e)
 		{
 			
 			// Unlike the WFH log switch, this one toggles without asking and is not written to
 			// Constants.xml.
-			if (menuItem2.Checked)
+			if (menuItemMISReceiveLog.Checked)
 			{
-				Constants.ConstantsObj.EnableReceivingDetails = menuItem2.Checked = false;
+				Constants.ConstantsObj.EnableReceivingDetails = menuItemMISReceiveLog.Checked = false;
 				
 			}
 			else
 			{
 
-                Constants.ConstantsObj.EnableReceivingDetails = menuItem2.Checked = true;
+                Constants.ConstantsObj.EnableReceivingDetails = menuItemMISReceiveLog.Checked = true;
 			}
 		}
 
-        private void menuItem10_Click(object sender, System.EventArgs e)
+        private void menuItemScripStoreLog_Click(object sender, System.EventArgs e)
         {
 
             // The check mark starts from Enable_ScripStoreLogs in InitializeApp, and clicks change
             // the value in memory only.
-            if (menuItem10.Checked)
+            if (menuItemScripStoreLog.Checked)
             {
-                Constants.ConstantsObj.Enable_ScripStoreLogs = menuItem10.Checked = false;
+                Constants.ConstantsObj.Enable_ScripStoreLogs = menuItemScripStoreLog.Checked = false;
 
             }
             else
             {
-                Constants.ConstantsObj.Enable_ScripStoreLogs = menuItem10.Checked = true;
+                Constants.ConstantsObj.Enable_ScripStoreLogs = menuItemScripStoreLog.Checked = true;
 
             }
         }

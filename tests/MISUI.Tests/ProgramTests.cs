@@ -120,7 +120,7 @@ namespace RENBEMEX.MIS.Tests
 					TestSupport.Get<TextBox>(dialog, "textBoxConfirm").Text = "secret";
 					TestSupport.Click(dialog, "OK");
 				});
-				TestSupport.Call(program.Form, "menuItemUtilPassworProtect_Click", null, EventArgs.Empty);
+				TestSupport.Call(program.Form, "menuItemUtilPasswordProtect_Click", null, EventArgs.Empty);
 
 				Assert.True(Constants.ConstantsObj.MIS_PASSWORD_PROTECTION);
 				Assert.True(Constants.ConstantsObj.IsPasswordValid("secret"));
@@ -130,7 +130,7 @@ namespace RENBEMEX.MIS.Tests
 				Assert.DoesNotContain("secret", saved);
 
 				TestSupport.OnForm(TestSupport.IsMessageBox, box => TestSupport.Click(box, "Yes"));
-				TestSupport.Call(program.Form, "menuItemUtilPassworProtect_Click", null, EventArgs.Empty);
+				TestSupport.Call(program.Form, "menuItemUtilPasswordProtect_Click", null, EventArgs.Empty);
 				Assert.Contains("<MIS_PASSWORD_PROTECTION>false</MIS_PASSWORD_PROTECTION>", File.ReadAllText(constantsFile));
 			}
 		}

@@ -53,7 +53,7 @@ namespace RENBEMEX.MIS.Tests
 						&& System.Diagnostics.Process.GetProcessesByName("ReservedFeedHandler").Length > 0)
 					{
 						exitAsked = true;
-						form.BeginInvoke((Action)(() => TestSupport.Call(form, "menuItem3_Click", null, EventArgs.Empty)));
+						form.BeginInvoke((Action)(() => TestSupport.Call(form, "menuItemExit_Click", null, EventArgs.Empty)));
 					}
 				}
 				if ((DateTime.Now - cancelled).TotalSeconds > 1)
