@@ -11,10 +11,10 @@ namespace RENBEMEX.MIS.UI
 	public class FormRoundRobin : System.Windows.Forms.Form
 	{
 		private InfoDistributor m_InfoDistributor;
-		private System.Windows.Forms.CheckBox checkBox1;
-		private System.Windows.Forms.Button button1;
-		private System.Windows.Forms.Button button2;
-		private System.Windows.Forms.Button button3;
+		private System.Windows.Forms.CheckBox checkBoxOverrideMarketEvents;
+		private System.Windows.Forms.Button buttonStart;
+		private System.Windows.Forms.Button buttonStop;
+		private System.Windows.Forms.Button buttonCancel;
 		private System.ComponentModel.Container components = null;
 
 		public FormRoundRobin(InfoDistributor distro)
@@ -42,46 +42,46 @@ namespace RENBEMEX.MIS.UI
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.checkBox1 = new System.Windows.Forms.CheckBox();
-			this.button1 = new System.Windows.Forms.Button();
-			this.button2 = new System.Windows.Forms.Button();
-			this.button3 = new System.Windows.Forms.Button();
+			this.checkBoxOverrideMarketEvents = new System.Windows.Forms.CheckBox();
+			this.buttonStart = new System.Windows.Forms.Button();
+			this.buttonStop = new System.Windows.Forms.Button();
+			this.buttonCancel = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			// 
-			// checkBox1
+			// checkBoxOverrideMarketEvents
 			// 
-			this.checkBox1.Location = new System.Drawing.Point(16, 64);
-			this.checkBox1.Name = "checkBox1";
-			this.checkBox1.Size = new System.Drawing.Size(288, 24);
-			this.checkBox1.TabIndex = 0;
-			this.checkBox1.Text = "Override Market Events. ";
+			this.checkBoxOverrideMarketEvents.Location = new System.Drawing.Point(16, 64);
+			this.checkBoxOverrideMarketEvents.Name = "checkBoxOverrideMarketEvents";
+			this.checkBoxOverrideMarketEvents.Size = new System.Drawing.Size(288, 24);
+			this.checkBoxOverrideMarketEvents.TabIndex = 0;
+			this.checkBoxOverrideMarketEvents.Text = "Override Market Events. ";
 			// 
-			// button1
+			// buttonStart
 			// 
-			this.button1.Location = new System.Drawing.Point(16, 32);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(88, 24);
-			this.button1.TabIndex = 1;
-			this.button1.Text = "Start";
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.buttonStart.Location = new System.Drawing.Point(16, 32);
+			this.buttonStart.Name = "buttonStart";
+			this.buttonStart.Size = new System.Drawing.Size(88, 24);
+			this.buttonStart.TabIndex = 1;
+			this.buttonStart.Text = "Start";
+			this.buttonStart.Click += new System.EventHandler(this.buttonStart_Click);
 			// 
-			// button2
+			// buttonStop
 			// 
-			this.button2.Location = new System.Drawing.Point(120, 32);
-			this.button2.Name = "button2";
-			this.button2.Size = new System.Drawing.Size(88, 24);
-			this.button2.TabIndex = 1;
-			this.button2.Text = "Stop";
-			this.button2.Click += new System.EventHandler(this.button2_Click);
+			this.buttonStop.Location = new System.Drawing.Point(120, 32);
+			this.buttonStop.Name = "buttonStop";
+			this.buttonStop.Size = new System.Drawing.Size(88, 24);
+			this.buttonStop.TabIndex = 1;
+			this.buttonStop.Text = "Stop";
+			this.buttonStop.Click += new System.EventHandler(this.buttonStop_Click);
 			// 
-			// button3
+			// buttonCancel
 			// 
-			this.button3.Location = new System.Drawing.Point(224, 32);
-			this.button3.Name = "button3";
-			this.button3.Size = new System.Drawing.Size(88, 24);
-			this.button3.TabIndex = 1;
-			this.button3.Text = "Cancel";
-			this.button3.Click += new System.EventHandler(this.button3_Click);
+			this.buttonCancel.Location = new System.Drawing.Point(224, 32);
+			this.buttonCancel.Name = "buttonCancel";
+			this.buttonCancel.Size = new System.Drawing.Size(88, 24);
+			this.buttonCancel.TabIndex = 1;
+			this.buttonCancel.Text = "Cancel";
+			this.buttonCancel.Click += new System.EventHandler(this.buttonCancel_Click);
 			// 
 			// FormRoundRobin
 			// 
@@ -89,10 +89,10 @@ namespace RENBEMEX.MIS.UI
 			this.ClientSize = new System.Drawing.Size(322, 103);
 			this.ControlBox = false;
 			this.Controls.AddRange(new System.Windows.Forms.Control[] {
-						 this.button1,
-						 this.checkBox1,
-						 this.button2,
-						 this.button3});
+						 this.buttonStart,
+						 this.checkBoxOverrideMarketEvents,
+						 this.buttonStop,
+						 this.buttonCancel});
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
@@ -104,9 +104,9 @@ namespace RENBEMEX.MIS.UI
 		}
 		#endregion
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void buttonStart_Click(object sender, System.EventArgs e)
 		{
-			if(checkBox1.Checked)
+			if(checkBoxOverrideMarketEvents.Checked)
 			{
 				// The first argument is start or stop and the second is the "Override Market
 				// Events" checkbox.
@@ -119,9 +119,9 @@ namespace RENBEMEX.MIS.UI
 			this.Hide();
 		}
 
-		private void button2_Click(object sender, System.EventArgs e)
+		private void buttonStop_Click(object sender, System.EventArgs e)
 		{
-			if(checkBox1.Checked)
+			if(checkBoxOverrideMarketEvents.Checked)
 			{
 				m_InfoDistributor.SetRoundRobinState(false,true);
 			}
@@ -133,7 +133,7 @@ namespace RENBEMEX.MIS.UI
 
 		}
 
-		private void button3_Click(object sender, System.EventArgs e)
+		private void buttonCancel_Click(object sender, System.EventArgs e)
 		{
 			this.Hide();
 		}

@@ -23,7 +23,7 @@ namespace RENBEMEX.MIS.UI
 		/// Ticks every 1000 ms while enabled and drives UpdateValues on the UI thread, so the grid
 		/// refreshes once a second.
 		/// </summary>
-		private System.Windows.Forms.Timer timer1;
+		private System.Windows.Forms.Timer timerRefresh;
 
 		Store m_MBOMBPStore;
 		Store m_DPRStore;
@@ -134,7 +134,7 @@ namespace RENBEMEX.MIS.UI
 			this.components = new System.ComponentModel.Container();
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FormStatistics));
 			this.datagridStats = new System.Windows.Forms.DataGrid();
-			this.timer1 = new System.Windows.Forms.Timer(this.components);
+			this.timerRefresh = new System.Windows.Forms.Timer(this.components);
 			((System.ComponentModel.ISupportInitialize)(this.datagridStats)).BeginInit();
 			this.SuspendLayout();
 			// 
@@ -148,11 +148,11 @@ namespace RENBEMEX.MIS.UI
 			this.datagridStats.Size = new System.Drawing.Size(296, 271);
 			this.datagridStats.TabIndex = 0;
 			// 
-			// timer1
+			// timerRefresh
 			// 
-			this.timer1.Enabled = true;
-			this.timer1.Interval = 1000;
-			this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+			this.timerRefresh.Enabled = true;
+			this.timerRefresh.Interval = 1000;
+			this.timerRefresh.Tick += new System.EventHandler(this.timerRefresh_Tick);
 			// 
 			// FormStatistics
 			// 
@@ -173,7 +173,7 @@ namespace RENBEMEX.MIS.UI
 		}
 		#endregion
 		
-		private void timer1_Tick(object sender, System.EventArgs e)
+		private void timerRefresh_Tick(object sender, System.EventArgs e)
 		{
 			UpdateValues();
 		}

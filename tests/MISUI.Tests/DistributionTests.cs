@@ -381,11 +381,11 @@ namespace RENBEMEX.MIS.Tests
 				Assert.Equal(new[] { 2 }, test.ReadDatagram().Select(p => p.Token));
 
 				FormRoundRobin form = new FormRoundRobin(test.Server.InfoDistributor);
-				TestSupport.Call(form, "button1_Click", null, EventArgs.Empty);
+				TestSupport.Call(form, "buttonStart_Click", null, EventArgs.Empty);
 				Assert.Null(test.ReadDatagram(400));
 				Assert.NotNull(test.ReadDatagram());
 
-				TestSupport.Call(form, "button2_Click", null, EventArgs.Empty);
+				TestSupport.Call(form, "buttonStop_Click", null, EventArgs.Empty);
 				System.Threading.Thread.Sleep(200);
 				long sent = test.UdpServer.PacketSendCount;
 				System.Threading.Thread.Sleep(300);
@@ -393,10 +393,10 @@ namespace RENBEMEX.MIS.Tests
 
 				test.Upstream.Send(1, MarketPacket.MBOMBP, 3);
 				Assert.Equal(new[] { 3 }, test.ReadDatagram().Select(p => p.Token));
-				TestSupport.Get<CheckBox>(form, "checkBox1").Checked = true;
-				TestSupport.Call(form, "button1_Click", null, EventArgs.Empty);
+				TestSupport.Get<CheckBox>(form, "checkBoxOverrideMarketEvents").Checked = true;
+				TestSupport.Call(form, "buttonStart_Click", null, EventArgs.Empty);
 				Assert.NotNull(test.ReadDatagram(400));
-				TestSupport.Call(form, "button2_Click", null, EventArgs.Empty);
+				TestSupport.Call(form, "buttonStop_Click", null, EventArgs.Empty);
 				form.Dispose();
 			}
 		}
