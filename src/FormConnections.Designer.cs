@@ -131,7 +131,7 @@ namespace RENBEMEX.MIS.UI
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Button btnGet;
         private System.Windows.Forms.Panel panel2;
-        private RENBEMEX.MIS.Distributor.FeedHandler.UDPFeedHandler m_Brodcaster;
+        private RENBEMEX.MIS.Distributor.FeedHandler.UDPFeedHandler m_Broadcaster;
         private int sortColumn;
 	}
 }

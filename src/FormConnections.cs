@@ -23,7 +23,7 @@ namespace RENBEMEX.MIS.UI
 			InitializeComponent();
 
 			m_tcpFeedHandler = tcpFeedHandler;
-            m_Brodcaster = udpFeedHandler;
+            m_Broadcaster = udpFeedHandler;
 
 			ListAll();
 		}
@@ -453,9 +453,9 @@ namespace RENBEMEX.MIS.UI
                 formqueuecount.MdiParent = this.MdiParent;
                 formqueuecount.Show();
             }
-            else if (e.KeyCode == Keys.F8 && m_Brodcaster != null)
+            else if (e.KeyCode == Keys.F8 && m_Broadcaster != null)
             {
-                FormThresholdConfig formThresholdConfig = new FormThresholdConfig(m_Brodcaster);
+                FormThresholdConfig formThresholdConfig = new FormThresholdConfig(m_Broadcaster);
                 formThresholdConfig.MdiParent = this.MdiParent;
                 formThresholdConfig.Show();
             }

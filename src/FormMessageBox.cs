@@ -25,17 +25,17 @@ namespace RENBEMEX.MIS.UI
         private System.ComponentModel.Container components = null;
 
         /// <summary>
-        /// frmName is the caption, disaplyMessage fills the borderless text box, and chktext labels
+        /// frmName is the caption, displayMessage fills the borderless text box, and chktext labels
         /// the checkbox.
         /// </summary>
-        public FormMessageBox(string frmName, string disaplyMessage, string chktext)
+        public FormMessageBox(string frmName, string displayMessage, string chktext)
         {
             //
             // Required for Windows Form Designer support
             //
             InitializeComponent();
             this.Text = frmName;
-            txtMessage.Text = disaplyMessage;
+            txtMessage.Text = displayMessage;
             chkDump.Text = chktext;            
         }        
 

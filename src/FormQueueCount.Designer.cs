@@ -31,12 +31,12 @@ namespace RENBEMEX.MIS.UI
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.label4 = new System.Windows.Forms.Label();
             this.label3 = new System.Windows.Forms.Label();
-            this.lblReservedCount = new System.Windows.Forms.Label();
-            this.lblUdpcount = new System.Windows.Forms.Label();
+            this.lblSSLConnCnt = new System.Windows.Forms.Label();
+            this.lblTotalConnCnt = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
             this.lblSSLPendingCnt = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
-            this.lblNormalConnCnt = new System.Windows.Forms.Label();
+            this.lblNonSSLPendingCnt = new System.Windows.Forms.Label();
             this.groupBox1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -44,13 +44,13 @@ namespace RENBEMEX.MIS.UI
             // 
             this.groupBox1.BackColor = System.Drawing.SystemColors.ActiveCaptionText;
             this.groupBox1.Controls.Add(this.label2);
-            this.groupBox1.Controls.Add(this.lblNormalConnCnt);
+            this.groupBox1.Controls.Add(this.lblNonSSLPendingCnt);
             this.groupBox1.Controls.Add(this.lblSSLPendingCnt);
             this.groupBox1.Controls.Add(this.label1);
             this.groupBox1.Controls.Add(this.label4);
             this.groupBox1.Controls.Add(this.label3);
-            this.groupBox1.Controls.Add(this.lblReservedCount);
-            this.groupBox1.Controls.Add(this.lblUdpcount);
+            this.groupBox1.Controls.Add(this.lblSSLConnCnt);
+            this.groupBox1.Controls.Add(this.lblTotalConnCnt);
             this.groupBox1.Location = new System.Drawing.Point(12, 12);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new System.Drawing.Size(226, 138);
@@ -76,23 +76,23 @@ namespace RENBEMEX.MIS.UI
             this.label3.TabIndex = 2;
             this.label3.Text = "Total connection Count: ";
             // 
-            // lblReservedCount
+            // lblSSLConnCnt
             // 
-            this.lblReservedCount.AutoSize = true;
-            this.lblReservedCount.Location = new System.Drawing.Point(187, 81);
-            this.lblReservedCount.Name = "lblReservedCount";
-            this.lblReservedCount.Size = new System.Drawing.Size(13, 13);
-            this.lblReservedCount.TabIndex = 1;
-            this.lblReservedCount.Text = "0";
+            this.lblSSLConnCnt.AutoSize = true;
+            this.lblSSLConnCnt.Location = new System.Drawing.Point(187, 81);
+            this.lblSSLConnCnt.Name = "lblSSLConnCnt";
+            this.lblSSLConnCnt.Size = new System.Drawing.Size(13, 13);
+            this.lblSSLConnCnt.TabIndex = 1;
+            this.lblSSLConnCnt.Text = "0";
             // 
-            // lblUdpcount
+            // lblTotalConnCnt
             // 
-            this.lblUdpcount.AutoSize = true;
-            this.lblUdpcount.Location = new System.Drawing.Point(187, 26);
-            this.lblUdpcount.Name = "lblUdpcount";
-            this.lblUdpcount.Size = new System.Drawing.Size(13, 13);
-            this.lblUdpcount.TabIndex = 0;
-            this.lblUdpcount.Text = "0";
+            this.lblTotalConnCnt.AutoSize = true;
+            this.lblTotalConnCnt.Location = new System.Drawing.Point(187, 26);
+            this.lblTotalConnCnt.Name = "lblTotalConnCnt";
+            this.lblTotalConnCnt.Size = new System.Drawing.Size(13, 13);
+            this.lblTotalConnCnt.TabIndex = 0;
+            this.lblTotalConnCnt.Text = "0";
             // 
             // label1
             // 
@@ -121,14 +121,14 @@ namespace RENBEMEX.MIS.UI
             this.label2.TabIndex = 7;
             this.label2.Text = "NonSSL Pending Count: ";
             // 
-            // lblNormalConnCnt
+            // lblNonSSLPendingCnt
             // 
-            this.lblNormalConnCnt.AutoSize = true;
-            this.lblNormalConnCnt.Location = new System.Drawing.Point(187, 53);
-            this.lblNormalConnCnt.Name = "lblNormalConnCnt";
-            this.lblNormalConnCnt.Size = new System.Drawing.Size(13, 13);
-            this.lblNormalConnCnt.TabIndex = 6;
-            this.lblNormalConnCnt.Text = "0";
+            this.lblNonSSLPendingCnt.AutoSize = true;
+            this.lblNonSSLPendingCnt.Location = new System.Drawing.Point(187, 53);
+            this.lblNonSSLPendingCnt.Name = "lblNonSSLPendingCnt";
+            this.lblNonSSLPendingCnt.Size = new System.Drawing.Size(13, 13);
+            this.lblNonSSLPendingCnt.TabIndex = 6;
+            this.lblNonSSLPendingCnt.Text = "0";
             // 
             // FormQueueCount
             // 
@@ -152,11 +152,11 @@ namespace RENBEMEX.MIS.UI
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.Label label3;
-        private System.Windows.Forms.Label lblReservedCount;
-        private System.Windows.Forms.Label lblUdpcount;
+        private System.Windows.Forms.Label lblSSLConnCnt;
+        private System.Windows.Forms.Label lblTotalConnCnt;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Label lblSSLPendingCnt;
         private System.Windows.Forms.Label label2;
-        private System.Windows.Forms.Label lblNormalConnCnt;
+        private System.Windows.Forms.Label lblNonSSLPendingCnt;
     }
 }

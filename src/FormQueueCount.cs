@@ -8,13 +8,13 @@ namespace RENBEMEX.MIS.UI
         /// Shows four counts passed in by the caller; nothing is refreshed after construction, so
         /// the figures are a snapshot taken when the form opens.
         /// </summary>
-        public FormQueueCount(int TotalConncetion, int SSLConnection, int SSLPendingConnection, int NonSSLPendingCount)
+        public FormQueueCount(int TotalConnection, int SSLConnection, int SSLPendingConnection, int NonSSLPendingCount)
         {
             InitializeComponent();
-            lblUdpcount.Text = TotalConncetion.ToString();
-            lblReservedCount.Text = SSLConnection.ToString();
+            lblTotalConnCnt.Text = TotalConnection.ToString();
+            lblSSLConnCnt.Text = SSLConnection.ToString();
             lblSSLPendingCnt.Text = SSLPendingConnection.ToString();
-            lblNormalConnCnt.Text = NonSSLPendingCount.ToString();
+            lblNonSSLPendingCnt.Text = NonSSLPendingCount.ToString();
         }
     }
 }

@@ -223,7 +223,7 @@ namespace RENBEMEX.MIS.UI
 			// creation.
 			hashDataGrid.Set("#########","#########");
 
-            hashDataGrid.Set("MBOMBP Recd",m_RecdPackets.MBOBMP.ToString());
+            hashDataGrid.Set("MBOMBP Recd",m_RecdPackets.MBOMBP.ToString());
 			hashDataGrid.Set("DPR Recd",m_RecdPackets.DPR.ToString());
 			hashDataGrid.Set("BhavCopy Recd",m_RecdPackets.BhavCopy.ToString());
 			hashDataGrid.Set("News Recd",m_RecdPackets.News.ToString());

@@ -17,11 +17,11 @@ namespace RENBEMEX.MIS.UI
         #region Constant Declaration...
 
         /// <summary>
-        /// Despite the "RowIndex" prefix these are column indexes; they must match the order the
-        /// designer adds MarketSegmentId and StepCount to the grid.
+        /// Column indexes; they must match the order the designer adds MarketSegmentId and
+        /// StepCount to the grid.
         /// </summary>
-        const int RowIndexMarketSegmentId   = 0;
-        const int RowIndexStepCount         = 1;
+        const int ColumnIndexMarketSegmentId   = 0;
+        const int ColumnIndexStepCount         = 1;
 
         #endregion
 
@@ -156,7 +156,7 @@ namespace RENBEMEX.MIS.UI
                     {
                         // Convert.ToInt16 throws on text that is not a number or lies outside
                         // -32768..32767; the cell handler normally resets such input first.
-                        InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dr.Cells[RowIndexMarketSegmentId].Value.ToString())] = (Convert.ToInt16(dr.Cells[RowIndexStepCount].Value));
+                        InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dr.Cells[ColumnIndexMarketSegmentId].Value.ToString())] = (Convert.ToInt16(dr.Cells[ColumnIndexStepCount].Value));
                     }
                 }
             }
@@ -173,37 +173,37 @@ namespace RENBEMEX.MIS.UI
         /// </summary>
         private void dgvwStepBroadcast_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex > -1 && e.ColumnIndex == RowIndexStepCount)
+            if (e.RowIndex > -1 && e.ColumnIndex == ColumnIndexStepCount)
             {
                 lock (InfoDistributor._MutexStepBroadcast)
                 {
                     ushort selectedValue = 0;
                     // ushort.TryParse rejects negatives, fractions and text; values above
                     // short.MaxValue are refused too, so the cast to short below stays positive.
-                    if (ushort.TryParse(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexStepCount].Value.ToString(), out selectedValue) && selectedValue <= short.MaxValue)
+                    if (ushort.TryParse(dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexStepCount].Value.ToString(), out selectedValue) && selectedValue <= short.MaxValue)
                     {
                         // A segment whose stored count is above zero can be changed but never
                         // switched off: an entered 0 is raised to 1. One stored at zero stays
                         // there; a 0 already in the cell is not written again, since under Mono
                         // that write raises this handler once more.
-                        if ((InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexMarketSegmentId].Value.ToString())]) > 0)
+                        if ((InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexMarketSegmentId].Value.ToString())]) > 0)
                         {
                             if (selectedValue == 0)
                             {
                                 short i = 1;
-                                InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexMarketSegmentId].Value.ToString())] = i;
-                                dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexStepCount].Value = i.ToString();
+                                InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexMarketSegmentId].Value.ToString())] = i;
+                                dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexStepCount].Value = i.ToString();
                             }
                             else
                             {
-                                InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexMarketSegmentId].Value.ToString())] = (short)selectedValue;
+                                InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexMarketSegmentId].Value.ToString())] = (short)selectedValue;
                             }
                         }
-                        else if ((InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexMarketSegmentId].Value.ToString())]) == 0 && selectedValue != 0)
+                        else if ((InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexMarketSegmentId].Value.ToString())]) == 0 && selectedValue != 0)
                         {
                             short i = (short)0;
-                            InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexMarketSegmentId].Value.ToString())] = i;
-                            dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexStepCount].Value = i.ToString();
+                            InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexMarketSegmentId].Value.ToString())] = i;
+                            dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexStepCount].Value = i.ToString();
                         }
                     }
                     else
@@ -211,8 +211,8 @@ namespace RENBEMEX.MIS.UI
                         // On bad input the cell is restored from the stored count before the
                         // message is shown. The message caption uses MdiParent.Text, so the form
                         // is expected to be shown as an MDI child.
-                        short i = InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexMarketSegmentId].Value.ToString())];
-                        dgvwStepBroadcast.Rows[e.RowIndex].Cells[RowIndexStepCount].Value = i.ToString();
+                        short i = InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexMarketSegmentId].Value.ToString())];
+                        dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexStepCount].Value = i.ToString();
                         MessageBox.Show("Please enter positive integer values!!!", this.MdiParent.Text);
                     }
                 }

@@ -258,7 +258,7 @@ namespace RENBEMEX.MIS.UI
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "FormStoreContents";
             this.Text = "Store Contents";
-            this.Closing += new System.ComponentModel.CancelEventHandler(this.FormStatistics_Closing);
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.FormStoreContents_Closing);
             this.Load += new System.EventHandler(this.FormStoreContents_Load);
             ((System.ComponentModel.ISupportInitialize)(this.dataGridStoreItems)).EndInit();
             this.ResumeLayout(false);
@@ -317,7 +317,7 @@ namespace RENBEMEX.MIS.UI
             }
         }
 
-        private void FormStatistics_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void FormStoreContents_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Cancelling and hiding keeps this instance alive for reuse. Closing it from the
             // window never disposes it.

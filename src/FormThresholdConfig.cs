@@ -19,7 +19,7 @@ namespace RENBEMEX.MIS.UI
 		private System.Windows.Forms.CheckBox chkMSMQPriority;
 		private System.Windows.Forms.TextBox txtTimeInterval;
 		private System.Windows.Forms.TextBox txtQwaitsize;
-		private System.Windows.Forms.TextBox txtPackertWaitCount;
+		private System.Windows.Forms.TextBox txtPacketWaitCount;
 		private System.Windows.Forms.TextBox txtQsize;
 		private System.Windows.Forms.Button btnUpdate;
 
@@ -33,7 +33,7 @@ namespace RENBEMEX.MIS.UI
 		{
 			InitializeComponent();
 			txtQsize.Text = AppConfig.Instance.DistributionConfig.UDPClientQueueSize.ToString();
-			txtPackertWaitCount.Text = AppConfig.Instance.DistributionConfig.UDPMinClientPacketWaitCount.ToString();
+			txtPacketWaitCount.Text = AppConfig.Instance.DistributionConfig.UDPMinClientPacketWaitCount.ToString();
 			txtQwaitsize.Text = AppConfig.Instance.DistributionConfig.UDPMinClientQueueWaitSize.ToString();
             txtTimeInterval.Text = AppConfig.Instance.DistributionConfig.UDPMinClientTimeWaitInterval.ToString();
             // The checkbox only reflects the flag; it is hidden and never read back.
@@ -46,7 +46,7 @@ namespace RENBEMEX.MIS.UI
 		{
 			// All four values are read first, so text that is not a number changes nothing.
 			int queueSize, packetWaitCount, queueWaitSize, timeWaitInterval;
-			if (!int.TryParse(txtQsize.Text, out queueSize) || !int.TryParse(txtPackertWaitCount.Text, out packetWaitCount)
+			if (!int.TryParse(txtQsize.Text, out queueSize) || !int.TryParse(txtPacketWaitCount.Text, out packetWaitCount)
 				|| !int.TryParse(txtQwaitsize.Text, out queueWaitSize) || !int.TryParse(txtTimeInterval.Text, out timeWaitInterval))
 			{
 				MessageBox.Show("Please enter integer values!!!", this.Text);
@@ -91,7 +91,7 @@ namespace RENBEMEX.MIS.UI
 			this.chkMSMQPriority = new System.Windows.Forms.CheckBox();
 			this.txtTimeInterval = new System.Windows.Forms.TextBox();
 			this.txtQwaitsize = new System.Windows.Forms.TextBox();
-			this.txtPackertWaitCount = new System.Windows.Forms.TextBox();
+			this.txtPacketWaitCount = new System.Windows.Forms.TextBox();
 			this.txtQsize = new System.Windows.Forms.TextBox();
 			this.btnUpdate = new System.Windows.Forms.Button();
 			this.SuspendLayout();
@@ -157,12 +157,12 @@ namespace RENBEMEX.MIS.UI
 			this.txtQwaitsize.Size = new System.Drawing.Size(100, 20);
 			this.txtQwaitsize.TabIndex = 7;
 			// 
-			// txtPackertWaitCount
+			// txtPacketWaitCount
 			// 
-			this.txtPackertWaitCount.Location = new System.Drawing.Point(155, 82);
-			this.txtPackertWaitCount.Name = "txtPackertWaitCount";
-			this.txtPackertWaitCount.Size = new System.Drawing.Size(100, 20);
-			this.txtPackertWaitCount.TabIndex = 6;
+			this.txtPacketWaitCount.Location = new System.Drawing.Point(155, 82);
+			this.txtPacketWaitCount.Name = "txtPacketWaitCount";
+			this.txtPacketWaitCount.Size = new System.Drawing.Size(100, 20);
+			this.txtPacketWaitCount.TabIndex = 6;
 			// 
 			// txtQsize
 			// 
@@ -189,7 +189,7 @@ namespace RENBEMEX.MIS.UI
 			this.ClientSize = new System.Drawing.Size(292, 290);
 			this.Controls.Add(this.btnUpdate);
 			this.Controls.Add(this.txtQsize);
-			this.Controls.Add(this.txtPackertWaitCount);
+			this.Controls.Add(this.txtPacketWaitCount);
 			this.Controls.Add(this.txtQwaitsize);
 			this.Controls.Add(this.txtTimeInterval);
 			this.Controls.Add(this.chkMSMQPriority);

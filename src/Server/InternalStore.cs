@@ -13,7 +13,7 @@ namespace RENBEMEX.ODIN.MISServer.Left.Storage
 		public long CountNSEEQ, CountNSEDerv, CountMCXCom, CountNCDEX, CountNSELSpot, CountMCXSX, CountNSX, CountUCXCom;
 		public long CountMSEEQ, CountMSEDerv, CountDSEEq, CountNMCEFUT, CountDGCXCom, CountBFXCom, CountSMXCom, CountGBOT;
 		public long CountDFM_EQ, CountADX_EQ, CountACE_FUT, CountACE_SPOT, CountMISC_PRIMARY, CountNSE_EQ_DEBT, CountMCXSX_EQ_FIM;
-		public long MBOBMP, DPR, BhavCopy, News, Others, UnKnown;
+		public long MBOMBP, DPR, BhavCopy, News, Others, UnKnown;
 
 		public void Count(MarketPacket packet)
 		{
@@ -49,7 +49,7 @@ namespace RENBEMEX.ODIN.MISServer.Left.Storage
 			}
 			switch (packet.MessageCode)
 			{
-				case MarketPacket.MBOMBP: MBOBMP++; break;
+				case MarketPacket.MBOMBP: MBOMBP++; break;
 				case MarketPacket.DPR: DPR++; break;
 				case MarketPacket.BhavCopy: BhavCopy++; break;
 				case MarketPacket.News: News++; break;
@@ -61,7 +61,7 @@ namespace RENBEMEX.ODIN.MISServer.Left.Storage
 
 		public override string ToString()
 		{
-			return "MBOMBP : " + MBOBMP + ", DPR : " + DPR + ", BhavCopy : " + BhavCopy + ", News : " + News
+			return "MBOMBP : " + MBOMBP + ", DPR : " + DPR + ", BhavCopy : " + BhavCopy + ", News : " + News
 				+ ", Others : " + Others + ", UnKnown : " + UnKnown;
 		}
 	}

@@ -191,8 +191,8 @@ namespace RENBEMEX.MIS.Tests
 
 				Form queueCount = press(Keys.F10);
 				Assert.IsType<FormQueueCount>(queueCount);
-				Assert.Equal("2", TestSupport.Get<Label>(queueCount, "lblUdpcount").Text);
-				Assert.Equal("0", TestSupport.Get<Label>(queueCount, "lblNormalConnCnt").Text);
+				Assert.Equal("2", TestSupport.Get<Label>(queueCount, "lblTotalConnCnt").Text);
+				Assert.Equal("0", TestSupport.Get<Label>(queueCount, "lblNonSSLPendingCnt").Text);
 
 				foreach (Form opened in new[] { subscription, socketInfo, queueCount, form })
 				{

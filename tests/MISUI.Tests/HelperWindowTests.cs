@@ -30,9 +30,9 @@ namespace RENBEMEX.MIS.Tests
 				ListView list = TestSupport.Get<ListView>(connections, "listViewSubscriber");
 				TestSupport.Call(connections, "listViewSubscriber_KeyDown", list, new KeyEventArgs(Keys.F8));
 				FormThresholdConfig threshold = parent.MdiChildren.OfType<FormThresholdConfig>().Single();
-				Assert.Equal("1", TestSupport.Get<TextBox>(threshold, "txtPackertWaitCount").Text);
+				Assert.Equal("1", TestSupport.Get<TextBox>(threshold, "txtPacketWaitCount").Text);
 
-				TestSupport.Get<TextBox>(threshold, "txtPackertWaitCount").Text = "3";
+				TestSupport.Get<TextBox>(threshold, "txtPacketWaitCount").Text = "3";
 				TestSupport.Get<TextBox>(threshold, "txtQwaitsize").Text = "100000";
 				TestSupport.Get<TextBox>(threshold, "txtTimeInterval").Text = "600000";
 				TestSupport.Click(threshold, "Update");
@@ -40,7 +40,7 @@ namespace RENBEMEX.MIS.Tests
 				Assert.Equal(3, client.MinClientPacketWaitCount);
 				Assert.Equal(3, AppConfig.Instance.DistributionConfig.UDPMinClientPacketWaitCount);
 
-				TestSupport.Get<TextBox>(threshold, "txtPackertWaitCount").Text = "4";
+				TestSupport.Get<TextBox>(threshold, "txtPacketWaitCount").Text = "4";
 				TestSupport.Get<TextBox>(threshold, "txtTimeInterval").Text = "ten";
 				TestSupport.OnForm(TestSupport.IsMessageBox, box => TestSupport.Click(box, "OK"));
 				TestSupport.Click(threshold, "Update");

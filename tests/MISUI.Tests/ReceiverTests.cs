@@ -127,7 +127,7 @@ namespace RENBEMEX.MIS.Tests
 			Assert.Equal(2, store.GetStore("NewsStore").Count);
 			Assert.Equal(7, store.PacketsRecd);
 			Assert.Equal(1, store.Packets.UnKnown);
-			Assert.Equal(3, store.Packets.MBOBMP);
+			Assert.Equal(3, store.Packets.MBOMBP);
 			Assert.Equal(6, store.Packets.CountNSEEQ);
 			Assert.Equal("9.9", Constants.ConstantsObj.ProductVersion);
 			Assert.True(Constants.ConstantsObj.ProductVersionReceived);
