@@ -488,7 +488,7 @@ namespace RENBEMEX.MIS.UI
                         // Rows without statistics have fewer sub-items than columns; the missing
                         // cells are written as empty fields so columns stay aligned.
                         if (j < listViewSubscriber.Items[i].SubItems.Count)
-                            sb.Append(listViewSubscriber.Items[i].SubItems[j].Text.ToString());
+                            sb.Append(listViewSubscriber.Items[i].SubItems[j].Text);
                         sb.Append("\t");
                     }
                     sb.Append("\n");

@@ -96,7 +96,7 @@ namespace RENBEMEX.MIS.UI
         /// </summary>
         private System.Reflection.Assembly FormMISUI_AssemblyResolve(System.Object sender, ResolveEventArgs args)
         {
-            string strAsmbFullPath = System.Environment.CurrentDirectory.ToString() + "\\MIS.bin";
+            string strAsmbFullPath = System.Environment.CurrentDirectory + "\\MIS.bin";
             
             try
             {
@@ -105,7 +105,7 @@ namespace RENBEMEX.MIS.UI
                 {
                     // args.Name is the full display name. loadFile keeps only the text before the
                     // first comma, so "Foo, Version=..., Culture=..." becomes "Foo.dll".
-                    byte[] MyComponentSig = loadFile(System.Environment.CurrentDirectory.ToString() + "\\MISDlls\\" + args.Name);
+                    byte[] MyComponentSig = loadFile(System.Environment.CurrentDirectory + "\\MISDlls\\" + args.Name);
                     int narrDataLen = MyComponentSig.Length;
                     if (MyComponentSig != null && MyComponentSig.Length > 0)
                     {
@@ -524,7 +524,7 @@ namespace RENBEMEX.MIS.UI
 				m_Config = new AppConfig();
 				// Config.xml must be read before any check on ApplicationStartupMode or Constants
 				// below, because those values come from this load.
-				m_Config.ReadXML(System.Environment.CurrentDirectory.ToString()+"\\MISDlls\\Config.xml");
+				m_Config.ReadXML(System.Environment.CurrentDirectory+"\\MISDlls\\Config.xml");
 
 				if(Constants.ConstantsObj.ROUNDROBIN_Enabled)
 				{
@@ -564,9 +564,9 @@ namespace RENBEMEX.MIS.UI
                     if ((Constants.ConstantsObj.Enable_WFH_SBS_API)||(Constants.ConstantsObj.WFH_API_INTL))
                     {
                         this.Text += "        WFH API  ";
-                        if (System.IO.File.Exists(System.Environment.CurrentDirectory.ToString() + "\\MISDlls\\WFHAPITags.DAT"))
+                        if (System.IO.File.Exists(System.Environment.CurrentDirectory + "\\MISDlls\\WFHAPITags.DAT"))
                         {
-                            string[] TagArr = System.IO.File.ReadAllLines(System.Environment.CurrentDirectory.ToString() + "\\MISDlls\\WFHAPITags.DAT");
+                            string[] TagArr = System.IO.File.ReadAllLines(System.Environment.CurrentDirectory + "\\MISDlls\\WFHAPITags.DAT");
                             // Only the first line of WFHAPITags.DAT is passed to the tag store.
                             // Any later lines are ignored; an empty file gives no tags.
                             WFHAPITagStorage.UpdateAPITagStore(TagArr.Length > 0 ? TagArr[0] : string.Empty);
@@ -690,11 +690,11 @@ namespace RENBEMEX.MIS.UI
 			// only after the server is ready. The helper is skipped if its exe is missing or a
 			// process with that name is already running.
 			TCPDeliveryServer.startMarketToday.WaitOne();
-            if (ExecuteApplication.bAppExeExists(Environment.CurrentDirectory.ToString() + "\\MISDlls\\MarketToday\\MarketToday.UI.exe"))
+            if (ExecuteApplication.bAppExeExists(Environment.CurrentDirectory + "\\MISDlls\\MarketToday\\MarketToday.UI.exe"))
             {
                 if (!ExecuteApplication.IsAppRunning("MarketToday.UI"))
                 {
-                    if (ExecuteApplication.ExecuteApp(Environment.CurrentDirectory.ToString() + "\\MISDlls\\MarketToday\\MarketToday.UI.exe"))
+                    if (ExecuteApplication.ExecuteApp(Environment.CurrentDirectory + "\\MISDlls\\MarketToday\\MarketToday.UI.exe"))
                     {
                         Notifier.Notify("Market Today exe Started Successfuly");
                     }
@@ -715,11 +715,11 @@ namespace RENBEMEX.MIS.UI
         {
             // Waits on the same startMarketToday signal as the Market Today launcher.
             TCPDeliveryServer.startMarketToday.WaitOne();
-            if (ExecuteApplication.bAppExeExists(Environment.CurrentDirectory.ToString() + "\\MISDlls\\ReservedFeedHandler\\ReservedFeedHandler.exe"))
+            if (ExecuteApplication.bAppExeExists(Environment.CurrentDirectory + "\\MISDlls\\ReservedFeedHandler\\ReservedFeedHandler.exe"))
             {
                 if (!ExecuteApplication.IsAppRunning("ReservedFeedHandler"))
                 {
-                    if (ExecuteApplication.ExecuteIPCApp(Environment.CurrentDirectory.ToString() + "\\MISDlls\\ReservedFeedHandler\\ReservedFeedHandler.exe"))
+                    if (ExecuteApplication.ExecuteIPCApp(Environment.CurrentDirectory + "\\MISDlls\\ReservedFeedHandler\\ReservedFeedHandler.exe"))
                     {
                         Notifier.Notify("ReservedFeedHandler.exe Started Successfuly");
                     }
@@ -950,7 +950,7 @@ namespace RENBEMEX.MIS.UI
                 RENBEMEX.Common.Constants.ConstantsObj.MIS_PASSWORD_PROTECTION = menuItemUtilPasswordProtect.Checked = true;
 			}
 
-			string strFilePath = System.Environment.CurrentDirectory.ToString()+"\\MISDlls\\Constants.xml";
+			string strFilePath = System.Environment.CurrentDirectory+"\\MISDlls\\Constants.xml";
 			// Constants.xml is deleted and written again from ConstantsObj, so the new flag
 			// persists along with every other value held in memory.
 			File.Delete(strFilePath);

@@ -156,7 +156,7 @@ namespace RENBEMEX.MIS.UI
                     {
                         // Convert.ToInt16 throws on text that is not a number or lies outside
                         // -32768..32767; the cell handler normally resets such input first.
-                        InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dr.Cells[ColumnIndexMarketSegmentId].Value.ToString())] = (Convert.ToInt16(dr.Cells[ColumnIndexStepCount].Value));
+                        InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dr.Cells[ColumnIndexMarketSegmentId].Value.ToString())] = Convert.ToInt16(dr.Cells[ColumnIndexStepCount].Value);
                     }
                 }
             }
@@ -201,7 +201,7 @@ namespace RENBEMEX.MIS.UI
                         }
                         else if ((InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexMarketSegmentId].Value.ToString())]) == 0 && selectedValue != 0)
                         {
-                            short i = (short)0;
+                            short i = 0;
                             InfoDistributor.StepBroadcastIndexSettings[(int)StringToMarketSegmentId(dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexMarketSegmentId].Value.ToString())] = i;
                             dgvwStepBroadcast.Rows[e.RowIndex].Cells[ColumnIndexStepCount].Value = i.ToString();
                         }
@@ -238,11 +238,11 @@ namespace RENBEMEX.MIS.UI
                     {
                         // Segments listed by IsNewMarketSegmentId are shown only when
                         // ConstantsObj.Enable_New_Segments is on.
-                        if ((ConstantsObj.Enable_New_Segments == true) || (!IsNewMarketSegmentId((int)kvp.Key)))
+                        if ((ConstantsObj.Enable_New_Segments == true) || (!IsNewMarketSegmentId(kvp.Key)))
                         {
                             string[] szRow = 
                             {
-                                MarketSegmentIdToString((int)kvp.Key),
+                                MarketSegmentIdToString(kvp.Key),
                                 kvp.Value.ToString()
                             };
 

@@ -49,7 +49,7 @@ namespace RENBEMEX.MIS.UI
             Store[] stores = internalStore.GetStores();
             foreach (Store st in stores)
             {
-                string storeName = st.Name.ToString();
+                string storeName = st.Name;
                 ListViewItem item = view.Items.Add(new ListViewItem(storeName));
                 item.Tag = st;
             }
@@ -284,8 +284,7 @@ namespace RENBEMEX.MIS.UI
         private void ShowStoreItemContents(StoreItem storeItem)
         {
             
-            // GetData must return a byte array or null. Any other type throws here.
-            Byte[] bMsg = (Byte[])storeItem.GetData();
+            Byte[] bMsg = storeItem.GetData();
             if (bMsg != null)
             {
                 // Bytes are shown as dash-separated hex pairs, e.g. { 0x0A, 0xFF } becomes
@@ -308,7 +307,7 @@ namespace RENBEMEX.MIS.UI
                     Store st = (Store)item.Tag;
                     // Rewrites the row text with the store's count at click time, e.g. a store
                     // named X holding 3 items shows "X[3]".
-                    String name = st.Name.ToString() +"[" + st.Count.ToString() + "]";
+                    String name = st.Name +"[" + st.Count.ToString() + "]";
                     item.Text = name;
                     
                     //listViewStoreContents Window USAGE

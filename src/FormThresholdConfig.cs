@@ -55,7 +55,7 @@ namespace RENBEMEX.MIS.UI
 			// Only the client for the first UDP connection profile is tuned; any other clients
 			// keep their previous thresholds.
 			Hashtable hashtable = m_Broadcaster.DeliveryServer.UDPClientList;
-			UDPDeliveryClient UDPClient = (UDPDeliveryClient)hashtable[(((UDPConnectionProfile)(AppConfig.Instance.DistributionConfig.UDPConnectionProfileList[0]))).ProfileID];
+			UDPDeliveryClient UDPClient = (UDPDeliveryClient)hashtable[((UDPConnectionProfile)AppConfig.Instance.DistributionConfig.UDPConnectionProfileList[0]).ProfileID];
 			// Holds the client's lock so the client does not see a mix of old and new thresholds
 			// partway through the update.
 			lock (UDPClient)
