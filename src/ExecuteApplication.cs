@@ -33,7 +33,7 @@ namespace RENBEMEX.MIS.UI
             try
             {
                 MarketToday.StartInfo.FileName = sAppExeName;
-                MarketToday.StartInfo.WorkingDirectory = Environment.CurrentDirectory + @"\MISDlls\\MarketToday";
+                MarketToday.StartInfo.WorkingDirectory = Environment.CurrentDirectory + @"\MISDlls\MarketToday";
                 MarketToday.StartInfo.WindowStyle = ProcessWindowStyle.Minimized;
                 MarketToday.Start();
                 return true;
@@ -53,7 +53,7 @@ namespace RENBEMEX.MIS.UI
             try
             {
                 IPCMemApp.StartInfo.FileName = sAppExeName;
-                IPCMemApp.StartInfo.WorkingDirectory = Environment.CurrentDirectory + @"\MISDlls\\ReservedFeedHandler";
+                IPCMemApp.StartInfo.WorkingDirectory = Environment.CurrentDirectory + @"\MISDlls\ReservedFeedHandler";
                 IPCMemApp.StartInfo.WindowStyle = ProcessWindowStyle.Minimized;
                 IPCMemApp.Start();
                 return true;

@@ -167,14 +167,14 @@ namespace RENBEMEX.MIS.Tests
 		public void FrameReaderRefusesABadLengthAndGivesItsBufferBack()
 		{
 			LargeMemoryPool pool = new LargeMemoryPool(64, 2);
-			byte[] frame = MarketPacket.Build(3, 1, 9, 4, new byte[100]);
+			byte[] frame = MarketPacket.Build(3, MarketPacket.MBOMBP, 9, 4, new byte[100]);
 			MemoryStream stream = new MemoryStream(frame.Concat(BitConverter.GetBytes(3)).ToArray());
 
 			MarketPacket packet = MarketPacket.Read(stream, pool);
 			Assert.Equal(frame, packet.Data);
 			Assert.Equal(2, pool.Count);
 			Assert.Throws<IOException>(() => MarketPacket.Read(stream, pool));
-			Assert.Null(MarketPacket.Read(new MemoryStream(MarketPacket.Build(3, 1, 9, 4, new byte[10]).Take(20).ToArray()), pool));
+			Assert.Null(MarketPacket.Read(new MemoryStream(MarketPacket.Build(3, MarketPacket.MBOMBP, 9, 4, new byte[10]).Take(20).ToArray()), pool));
 			Assert.Equal(2, pool.Count);
 		}
 	}
